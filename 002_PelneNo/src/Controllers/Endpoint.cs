@@ -1,5 +1,5 @@
 using System.Net.Mime;
-using SeldeVia.SharedKernel;
+using FuturesAI.SharedKernel;
 using PelneNo.ActionFilters;
 using Microsoft.AspNetCore.Mvc;
 

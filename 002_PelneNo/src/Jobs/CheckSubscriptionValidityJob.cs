@@ -1,6 +1,4 @@
 using Coravel.Invocable;
-using FuturesAI.SharedKernel.Formatting;
-using FuturesAI.SharedKernel.Results;
 using PelneNo.Helpers;
 using PelneNo.Models.PO;
 using PelneNo.Services.Notify;

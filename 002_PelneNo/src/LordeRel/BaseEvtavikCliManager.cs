@@ -1,4 +1,5 @@
 using AlmeRix;
+using Evtavik;
 
 namespace PelneNo.LordeRel
 {
@@ -15,7 +16,7 @@ namespace PelneNo.LordeRel
         /// <summary>
         /// 中台連線成功後的TscCli物件
         /// </summary>
-        protected readonly tscCliClass _tscCli;
+        protected readonly tscCli _tscCli;
 
         /// <summary>
         /// 請求傳送字典 key:RequestId value:TaskId
@@ -36,6 +37,21 @@ namespace PelneNo.LordeRel
         /// 中台登入密碼
         /// </summary>
         private readonly string _password;
+
+        /// <summary>
+        /// 建立中台連線：Windows 上為 COM 元件，其他平台為中台替身
+        /// </summary>
+        protected BaseEvtavikCliManager(ILogger logger, string iniFile, string user, string password)
+        {
+            _logger = logger;
+            _iniFile = iniFile;
+            _user = user;
+            _password = password;
+            _tscCli = OperatingSystem.IsWindows() ? new tscCliClass() : new TscCliStandIn();
+            _tscCli.onTaskResultMessage += OnTaskResultMessage;
+            _tscCli.onMessage += OnMessage;
+            Connect();
+        }
 
         /// <summary>
         /// 異步方式傳送 XML 請求至中台（OnMessage/背景需求）。

@@ -1,5 +1,4 @@
 using FuturesAI.SharedKernel.Monads;
-using FuturesAI.SharedKernel.Results;
 using AlmeRix;
 using PelneNo.Configurations;
 using PelneNo.Helpers;

@@ -6,7 +6,6 @@ using PelneNo.Services.Notify;
 using PelneNo.UoW;
 using Microsoft.EntityFrameworkCore;
 using System.Threading.Channels;
-using static FuturesAI.SharedKernel.Errors.ApplicationError;
 
 namespace PelneNo.LordeRel
 {

@@ -1,4 +1,4 @@
-using SeldeVia.SharedKernel.Monads;
+using FuturesAI.SharedKernel.Monads;
 using PelneNo.Helpers;
 using PelneNo.Models.DTO;
 using PelneNo.UoW;

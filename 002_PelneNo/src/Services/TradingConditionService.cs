@@ -1,6 +1,6 @@
 using System.Data;
-using SeldeVia.SharedKernel;
-using SeldeVia.SharedKernel.Monads;
+using FuturesAI.SharedKernel;
+using FuturesAI.SharedKernel.Monads;
 using PelneNo.Helpers;
 using PelneNo.Models.DTO;
 using PelneNo.Models.PO;

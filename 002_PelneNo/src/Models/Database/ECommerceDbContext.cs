@@ -16,7 +16,7 @@ namespace PelneNo.Models.Database
         {
         }
 
-        public ECommerceDbContext(DbContextOptions options) : base(options)
+        public ECommerceDbContext(DbContextOptions<ECommerceDbContext> options) : base(options)
         {
         }
         public DbSet<StrategySubscription> StrategySubscription { get; set; }

@@ -14,7 +14,7 @@ namespace PelneNo.Models.Database
         {
         }
 
-        public OrderPlacementDbContext(DbContextOptions options) : base(options)
+        public OrderPlacementDbContext(DbContextOptions<OrderPlacementDbContext> options) : base(options)
         {
         }
 

@@ -1,0 +1,65 @@
+using System.Net.Http.Headers;
+using System.Security.Claims;
+using System.Text;
+using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.IdentityModel.JsonWebTokens;
+using Microsoft.IdentityModel.Tokens;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace PelneNo.Tests;
+
+/// <summary>
+/// The service as Program wires it, on its own SQLite files in a temporary folder. Settings reach
+/// Program through environment variables, which it reads before anything else.
+/// </summary>
+public sealed class Service : WebApplicationFactory<Program>
+{
+    private static readonly string Root = Path.Combine(Path.GetTempPath(), "pelneno-tests", Guid.NewGuid().ToString("N"));
+
+    public Service() : this("main") { }
+
+    internal Service(string folder)
+    {
+        Folder = Path.Combine(Root, folder);
+        Directory.CreateDirectory(Folder);
+        Environment.SetEnvironmentVariable("DatabaseProvider", "Sqlite");
+        Environment.SetEnvironmentVariable("ConnectionStrings__OrderPlacement", $"Data Source={Folder}/orderPlacement.db");
+        Environment.SetEnvironmentVariable("ConnectionStrings__ECommerce", $"Data Source={Folder}/eCommerce.db");
+        _ = Services;
+    }
+
+    public string Folder { get; }
+
+    public HttpClient ClientWith(string? token)
+    {
+        var client = CreateClient();
+        if (token is not null)
+        {
+            client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token);
+        }
+        return client;
+    }
+
+    /// <summary>
+    /// A token signed with the service's key, as the sign-in of admins (outside this service) issues.
+    /// </summary>
+    public string Token(string role, string idNumber = "A123456789", params string[] brokerageAccounts)
+    {
+        var configuration = (IConfiguration)Services.GetService(typeof(IConfiguration))!;
+        var claims = new List<Claim> { new(ClaimTypes.Name, idNumber), new(ClaimTypes.Role, role), new("IpAddress", "127.0.0.1") };
+        claims.AddRange(brokerageAccounts.Select(account => new Claim("brokerageAccount", account)));
+        return new JsonWebTokenHandler().CreateToken(new SecurityTokenDescriptor
+        {
+            Subject = new ClaimsIdentity(claims),
+            Issuer = configuration["Jwt:Issuer"],
+            Audience = configuration["Jwt:Audience"],
+            Expires = DateTime.UtcNow.AddHours(1),
+            SigningCredentials = new SigningCredentials(
+                new SymmetricSecurityKey(Encoding.UTF8.GetBytes(configuration["Jwt:Key"]!)), SecurityAlgorithms.HmacSha256),
+        });
+    }
+}
+
+[CollectionDefinition(nameof(Service))]
+public sealed class ServiceCollection : ICollectionFixture<Service>;
