@@ -1,8 +1,13 @@
 // Stand-in for the EVTAVIK middle platform, which the COM client tscCli reaches on Windows. There is
 // no COM and no middle platform on these machines, so BaseEvtavikCliManager creates this in-process
 // client instead. Every client in the process shares one platform: its subscribers and the trust
-// sequences it issued. Only the members the managers call do work; the rest are not supported.
+// sequences it issued. Sign-in answers from accounts.json (ID number, password, futures accounts),
+// which sits beside this assembly. Only the members the managers call do work.
 using System.Collections.Concurrent;
+using System.Security.Cryptography;
+using System.Text;
+using System.Text.Json;
+using System.Xml.Linq;
 using AlmeRix;
 
 namespace Evtavik;
@@ -13,6 +18,13 @@ public sealed class TscCliStandIn : tscCli
     /// Subscribers of every client in the process, by destination key.
     /// </summary>
     private static readonly ConcurrentDictionary<string, ConcurrentBag<Subscriber>> Subscribers = new();
+
+    /// <summary>
+    /// The trust sequence last issued to each ID number.
+    /// </summary>
+    private static readonly ConcurrentDictionary<string, string> TrustSequences = new();
+
+    private static readonly JsonSerializerOptions JsonOptions = new() { PropertyNameCaseInsensitive = true };
 
     public event _DTscCliEvents_onConnectionExceptionEventHandler? onConnectionException;
 
@@ -37,9 +49,89 @@ public sealed class TscCliStandIn : tscCli
         return subscriber;
     }
 
-    public string sendXml(string xmlreq) => throw new NotSupportedException("sendXml");
+    /// <summary>
+    /// Answers a task synchronously in the platform's reply form:
+    /// root/records[@rowCount]/record.
+    /// </summary>
+    public string sendXml(string xmlreq)
+    {
+        var task = XElement.Parse(xmlreq).Element("task")!;
+        var taskName = task.Nodes().OfType<XText>().First().Value.Trim();
+        return taskName switch
+        {
+            "SSOLOGINALL" => Login(task.Elements("param").Select(p => p.Value).ToList()),
+            "10103003" => IssueTrustSequence(task.Element("params")!),
+            "10103004" => CheckTrustSequence(task.Element("params")!),
+            "SSOACCTF" => FuturesAccounts(task.Element("param")!.Value),
+            _ => Records(Record(new XElement("ErrMsg", $"unknown task {taskName}"))),
+        };
+    }
 
     public int sendXmlNoWaitEx(string xmlreq, string workid) => throw new NotSupportedException("sendXmlNoWaitEx");
+
+    /// <summary>
+    /// SSOLOGINALL: the first param is the ID number and the third the MD5 of the password.
+    /// </summary>
+    private static string Login(List<string> parameters)
+    {
+        var client = FindClient(parameters[0]);
+        if (client is null)
+        {
+            return Records(Record(new XElement("MSGID", "11"), new XElement("MSG", "查無此身分證字號")));
+        }
+
+        var md5 = Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(client.Password)));
+        return md5.Equals(parameters[2], StringComparison.OrdinalIgnoreCase)
+            ? Records(Record(new XElement("MSGID", "00"), new XElement("MSG", "登入成功")))
+            : Records(Record(new XElement("MSGID", "12"), new XElement("MSG", "密碼錯誤")));
+    }
+
+    /// <summary>
+    /// 10103003: issues a new trust sequence to the ID number.
+    /// </summary>
+    private static string IssueTrustSequence(XElement parameters)
+    {
+        var trustSequence = Convert.ToHexString(RandomNumberGenerator.GetBytes(16));
+        TrustSequences[parameters.Element("arychrID")!.Value] = trustSequence;
+        return Records(Record(new XElement("arychrTrustSeq", new XAttribute("val", trustSequence))));
+    }
+
+    /// <summary>
+    /// 10103004: passes only the sequence last issued to that ID number.
+    /// </summary>
+    private static string CheckTrustSequence(XElement parameters)
+    {
+        var valid = TrustSequences.TryGetValue(parameters.Element("arychrID")!.Value, out var issued)
+            && issued == parameters.Element("arychrTrustSeq")?.Value;
+        return Records(Record(
+            new XElement("chrRtnCode", new XAttribute("val", valid ? "0" : "1")),
+            new XElement("arychrRtnMessage", new XAttribute("val", valid ? "驗證成功" : "信任序號錯誤"))));
+    }
+
+    /// <summary>
+    /// SSOACCTF: one record per futures account of the ID number.
+    /// </summary>
+    private static string FuturesAccounts(string idNumber)
+    {
+        var accounts = FindClient(idNumber)?.Accounts ?? [];
+        return Records(accounts.Select(account => Record(
+            new XElement("AC_IDNO", idNumber),
+            new XElement("AC_BHNO", account.BranchCode),
+            new XElement("AC_ACNO", account.AccountNumber),
+            new XElement("AC_NAME", account.Name))).ToArray());
+    }
+
+    private static ClientAccounts? FindClient(string idNumber)
+    {
+        var json = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "accounts.json"));
+        return JsonSerializer.Deserialize<List<ClientAccounts>>(json, JsonOptions)!.FirstOrDefault(c => c.IdNumber == idNumber);
+    }
+
+    private static XElement Record(params object[] fields) => new("record", fields);
+
+    private static string Records(params XElement[] records)
+        => new XElement("root", new XElement("records", new XAttribute("rowCount", records.Length), records))
+            .ToString(SaveOptions.DisableFormatting);
 
     /// <summary>
     /// Puts the message on every subscriber of the destination and tells each owning client.
@@ -68,6 +160,10 @@ public sealed class TscCliStandIn : tscCli
     public object getSelf() => throw new NotSupportedException();
     public int sendDataNoWait(string api, string data, int dataLen, string dataType, string workid) => throw new NotSupportedException();
     public object sendDataWait(string api, string data, int dataLen, string dataType) => throw new NotSupportedException();
+
+    private sealed record ClientAccounts(string IdNumber, string Password, List<FuturesAccount> Accounts);
+
+    private sealed record FuturesAccount(string BranchCode, string AccountNumber, string Name);
 
     /// <summary>
     /// A subscription: receive hands out the published messages in order, or null when none wait.

@@ -1,9 +1,11 @@
 using System.Net.Http.Headers;
+using System.Net.Http.Json;
 using System.Security.Claims;
 using System.Text;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.IdentityModel.JsonWebTokens;
 using Microsoft.IdentityModel.Tokens;
+using PelneNo.Models.POJO;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -39,6 +41,18 @@ public sealed class Service : WebApplicationFactory<Program>
             client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token);
         }
         return client;
+    }
+
+    /// <summary>
+    /// Signs in through the middle platform: login for a trust sequence, then the check for a token.
+    /// </summary>
+    public async Task<string> SignInAsync(string idNumber = "A123456789", string password = "pass1234")
+    {
+        var login = await CreateClient().PostAsJsonAsync("api/kgicli/sso/login", new { account = idNumber, password, clientIp = "10.0.0.8" });
+        var trust = await login.Content.ReadFromJsonAsync<SsoTrustGetResponse>();
+        var check = await CreateClient().PostAsJsonAsync("api/kgicli/sso/check",
+            new { idNumber, clientIp = "10.0.0.8", originServer = trust!.OriginServer, trustSequence = trust.TrustSequence });
+        return (await check.Content.ReadFromJsonAsync<JwtToken>())!.AccessToken;
     }
 
     /// <summary>
