@@ -1,7 +1,11 @@
 #!/usr/bin/env bash
-# Starts the service with the stand-ins it needs (see README), on http://127.0.0.1:5000.
+# Starts the stand-in servers, then the service on http://127.0.0.1:5000 (see README).
 set -euo pipefail
 cd "$(dirname "$0")"
 dotnet build PelneNo.slnx
 cd 002_PelneNo/src
-exec dotnet run --no-build --urls "${URLS:-http://127.0.0.1:5000}"
+dotnet run --no-build --project ../../stubs/Servers -- --ECommerceDb "$PWD/eCommerce.db" &
+servers=$!
+trap 'kill $servers 2>/dev/null' EXIT
+until (exec 3<>/dev/tcp/127.0.0.1/8080) 2>/dev/null; do sleep 0.5; done
+dotnet run --no-build --urls "${URLS:-http://127.0.0.1:5000}"

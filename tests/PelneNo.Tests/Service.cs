@@ -2,10 +2,15 @@ using System.Net.Http.Headers;
 using System.Net.Http.Json;
 using System.Security.Claims;
 using System.Text;
+using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.IdentityModel.JsonWebTokens;
 using Microsoft.IdentityModel.Tokens;
+using Coravel.Invocable;
+using PelneNo.Models.Database;
 using PelneNo.Models.POJO;
+using PelneNo.Services;
+using StandIns;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -17,7 +22,18 @@ namespace PelneNo.Tests;
 /// </summary>
 public sealed class Service : WebApplicationFactory<Program>
 {
-    private static readonly string Root = Path.Combine(Path.GetTempPath(), "pelneno-tests", Guid.NewGuid().ToString("N"));
+    private static readonly string Root = Directory.CreateDirectory(
+        Path.Combine(Path.GetTempPath(), "pelneno-tests", Guid.NewGuid().ToString("N"))).FullName;
+
+    /// <summary>
+    /// The stand-in servers, started once for every service, with one e-commerce database.
+    /// </summary>
+    private static readonly Lazy<WebApplication> StandIns = new(() =>
+    {
+        var servers = Servers.Build([$"--ECommerceDb={Root}/eCommerce.db"]);
+        servers.StartAsync().GetAwaiter().GetResult();
+        return servers;
+    });
 
     public Service() : this("main") { }
 
@@ -27,11 +43,43 @@ public sealed class Service : WebApplicationFactory<Program>
         Directory.CreateDirectory(Folder);
         Environment.SetEnvironmentVariable("DatabaseProvider", "Sqlite");
         Environment.SetEnvironmentVariable("ConnectionStrings__OrderPlacement", $"Data Source={Folder}/orderPlacement.db");
-        Environment.SetEnvironmentVariable("ConnectionStrings__ECommerce", $"Data Source={Folder}/eCommerce.db");
+        Environment.SetEnvironmentVariable("ConnectionStrings__ECommerce", $"Data Source={Root}/eCommerce.db");
+        _ = StandIns.Value;
         _ = Services;
     }
 
     public string Folder { get; }
+
+    /// <summary>
+    /// Waits for the contract lists that the start-up jobs load from the quote server.
+    /// </summary>
+    public async Task ContractListsLoadedAsync()
+    {
+        var contractInfos = Services.GetRequiredService<ContractInfoService>();
+        for (var tries = 0; contractInfos.GetContractInfoBySymbolRoot("TXF") is null || contractInfos.GetContractInfoBySymbolRoot("NQ") is null; tries++)
+        {
+            Assert.True(tries < 100, "the contract lists did not load");
+            await Task.Delay(100);
+        }
+    }
+
+    /// <summary>
+    /// Runs a job as the scheduler does: resolved in a scope of its own.
+    /// </summary>
+    public async Task RunAsync<TJob>() where TJob : IInvocable
+    {
+        using var scope = Services.CreateScope();
+        await scope.ServiceProvider.GetRequiredService<TJob>().Invoke();
+    }
+
+    /// <summary>
+    /// Works on the service's database directly, as another writer would.
+    /// </summary>
+    public async Task<T> InDatabaseAsync<T>(Func<OrderPlacementDbContext, Task<T>> work)
+    {
+        using var scope = Services.CreateScope();
+        return await work(scope.ServiceProvider.GetRequiredService<OrderPlacementDbContext>());
+    }
 
     public HttpClient ClientWith(string? token)
     {

@@ -1,9 +1,16 @@
 using Coravel.Invocable;
+using PelneNo.Services;
 
 namespace PelneNo.Jobs;
 
-public sealed class RefreshOverseaContractInfosJob : IInvocable
+/// <summary>
+/// 刷新國外合約清單：先商品根，再依商品根建立合約資訊
+/// </summary>
+public sealed class RefreshOverseaContractInfosJob(ContractInfoService _contractInfoService) : IInvocable
 {
-    // TODO(issue 4, strategy center and contract data: refresh the overseas contract lists).
-    public Task Invoke() => throw new NotImplementedException();
+    public async Task Invoke()
+    {
+        await _contractInfoService.RefreshOverseaSymbolRootInfos();
+        await _contractInfoService.RefreshOverseaContractInfos();
+    }
 }

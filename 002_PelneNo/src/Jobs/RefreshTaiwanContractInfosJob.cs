@@ -1,9 +1,16 @@
 using Coravel.Invocable;
+using PelneNo.Services;
 
 namespace PelneNo.Jobs;
 
-public sealed class RefreshTaiwanContractInfosJob : IInvocable
+/// <summary>
+/// 刷新國內合約清單：先商品根，再依商品根建立合約資訊
+/// </summary>
+public sealed class RefreshTaiwanContractInfosJob(ContractInfoService _contractInfoService) : IInvocable
 {
-    // TODO(issue 4, strategy center and contract data: refresh the domestic contract lists).
-    public Task Invoke() => throw new NotImplementedException();
+    public async Task Invoke()
+    {
+        await _contractInfoService.RefreshTaiwanSymbolRootInfos();
+        await _contractInfoService.RefreshTaiwanContractInfos();
+    }
 }

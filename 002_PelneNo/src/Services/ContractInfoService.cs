@@ -333,7 +333,7 @@ namespace PelneNo.Services
         /// <summary>
         /// 透過接口Server取得XML，取得失敗回傳null
         /// </summary>
-        private async Task<string?> GetXmlAsync(string fileName)
+        public async Task<string?> GetXmlAsync(string fileName)
         {
             // Host comes from the ContractInfoServerIp setting. Port 8080 and the /Quote/ path are
             // fixed.
