@@ -115,7 +115,8 @@ builder.Services.AddAuthorizationBuilder()
     .AddPolicy("RequireClientRole", policy => policy.RequireRole("Client"))
     .AddPolicy("RequireAdminRole", policy => policy.RequireRole("Admin"));
 
-builder.Services.AddControllers();
+// Only the DTOs' own attributes validate: the queries' BindNever IdNumber and a null notify token pass.
+builder.Services.AddControllers(options => options.SuppressImplicitRequiredAttributeForNonNullableReferenceTypes = true);
 
 var app = builder.Build();
 

@@ -1,10 +1,14 @@
 // Stand-in servers for what the service reaches over the network and these machines lack: the quote
 // server (contract XML files on port 8080), the strategy center API (answers from
 // Data/strategies.json, records hot-month and settlement posts), the notify API (checks the
-// sequence/tokenID headers against its key and prints each push) and the e-commerce database (a
+// sequence/tokenID headers against its key and prints each push), the VA server (verifies a CMS
+// signature over the text, signed by the certificate of the given serial number whose subject holds
+// the ID number) and the e-commerce database (a
 // SQLite file with viw_order, made from Data/eCommerce.seed.sql when missing). Ports and the key are
 // in servers.json beside this file; command-line arguments override them.
 using System.Collections.Concurrent;
+using System.Security.Cryptography;
+using System.Security.Cryptography.Pkcs;
 using System.Text;
 using System.Text.Json;
 using System.Text.Json.Nodes;
@@ -93,7 +97,59 @@ public static class Servers
             return Results.Ok();
         }).RequireHost(notify);
 
+        var va = Listen("VaPort");
+        app.MapPost("/", (JsonElement body) =>
+        {
+            var (valid, message) = VerifySignature(
+                body.GetProperty("signature").GetString()!,
+                body.GetProperty("originalText").GetString()!,
+                body.GetProperty("idNumber").GetString()!,
+                body.GetProperty("certSeq").GetString()!);
+            Console.WriteLine($"[va] {body.GetProperty("idNumber")} {message}");
+            return Results.Ok(new { valid, message });
+        }).RequireHost(va);
+
         return app;
+    }
+
+    /// <summary>
+    /// Accepts a base64 CMS signature, attached or detached, over the UTF-8 text, whose signer
+    /// certificate has the serial number certSeq and a subject holding the ID number.
+    /// </summary>
+    private static (bool, string) VerifySignature(string signature, string originalText, string idNumber, string certSeq)
+    {
+        var text = Encoding.UTF8.GetBytes(originalText);
+        var cms = new SignedCms(new ContentInfo(text), detached: true);
+        try
+        {
+            cms.Decode(Convert.FromBase64String(signature));
+        }
+        catch (Exception exception) when (exception is FormatException or CryptographicException)
+        {
+            return (false, "簽章格式錯誤");
+        }
+
+        if (!cms.ContentInfo.Content.SequenceEqual(text))
+        {
+            return (false, "簽章內容與原文不符");
+        }
+        try
+        {
+            cms.CheckSignature(verifySignatureOnly: true);
+        }
+        catch (CryptographicException)
+        {
+            return (false, "簽章驗證失敗");
+        }
+
+        var certificate = cms.SignerInfos[0].Certificate!;
+        if (!certificate.SerialNumber.TrimStart('0').Equals(certSeq.TrimStart('0'), StringComparison.OrdinalIgnoreCase))
+        {
+            return (false, "憑證序號不符");
+        }
+        return certificate.Subject.Contains(idNumber, StringComparison.OrdinalIgnoreCase)
+            ? (true, "驗證成功")
+            : (false, "憑證不屬於此身分證字號");
     }
 
     /// <summary>

@@ -7,6 +7,8 @@ using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.IdentityModel.JsonWebTokens;
 using Microsoft.IdentityModel.Tokens;
 using Coravel.Invocable;
+using Microsoft.Extensions.Logging.Abstractions;
+using PelneNo.Configurations;
 using PelneNo.Models.Database;
 using PelneNo.Models.POJO;
 using PelneNo.Services;
@@ -49,6 +51,13 @@ public sealed class Service : WebApplicationFactory<Program>
     }
 
     public string Folder { get; }
+
+    /// <summary>
+    /// Puts this service's start-up settings back into ConfigurationHelper, which every host in the
+    /// process shares, after a test started another host.
+    /// </summary>
+    public void RestoreSettings()
+        => ConfigurationHelper.Initialize(Services.GetRequiredService<IConfiguration>(), NullLogger.Instance);
 
     /// <summary>
     /// Waits for the contract lists that the start-up jobs load from the quote server.

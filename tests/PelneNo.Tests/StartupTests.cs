@@ -25,6 +25,7 @@ public class StartupTests(Service service)
         var restarted = new Service("restart");
         Assert.Equal(7, ConfigurationHelper.MaxDailyOrderLimit);
         Assert.Equal(7, restarted.Services.GetRequiredService<IConfiguration>().GetValue<int>("ClientOrderSettings:MaxDailyOrderLimit"));
+        service.RestoreSettings();
     }
 
     [Fact]
