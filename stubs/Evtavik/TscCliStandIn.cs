@@ -2,7 +2,9 @@
 // no COM and no middle platform on these machines, so BaseEvtavikCliManager creates this in-process
 // client instead. Every client in the process shares one platform: its subscribers and the trust
 // sequences it issued. Sign-in answers from accounts.json (ID number, password, futures accounts),
-// which sits beside this assembly. Only the members the managers call do work.
+// which sits beside this assembly. An order (OrdFO) is accepted and filled at once at its price: the
+// task result comes through onTaskResultMessage, then the order report (1000) and the execution
+// report (2000) go to the TscRsp subscribers. Only the members the managers call do work.
 using System.Collections.Concurrent;
 using System.Security.Cryptography;
 using System.Text;
@@ -25,6 +27,13 @@ public sealed class TscCliStandIn : tscCli
     private static readonly ConcurrentDictionary<string, string> TrustSequences = new();
 
     private static readonly JsonSerializerOptions JsonOptions = new() { PropertyNameCaseInsensitive = true };
+
+    private static int _orderSerialNumber;
+
+    /// <summary>
+    /// Chinese names of the commodities the platform trades here.
+    /// </summary>
+    private static readonly Dictionary<string, string> CommodityNames = new() { ["TXF"] = "臺股期貨", ["MXF"] = "小型臺指" };
 
     public event _DTscCliEvents_onConnectionExceptionEventHandler? onConnectionException;
 
@@ -67,7 +76,53 @@ public sealed class TscCliStandIn : tscCli
         };
     }
 
-    public int sendXmlNoWaitEx(string xmlreq, string workid) => throw new NotSupportedException("sendXmlNoWaitEx");
+    /// <summary>
+    /// Takes an order (OrdFO); answers -1 for any other task.
+    /// </summary>
+    public int sendXmlNoWaitEx(string xmlreq, string workid)
+    {
+        var task = XElement.Parse(xmlreq).Element("task")!;
+        if (task.Nodes().OfType<XText>().First().Value.Trim() != "OrdFO")
+        {
+            return -1;
+        }
+        string Field(string name) => task.Element(name)?.Value ?? string.Empty;
+
+        var serialNumber = Interlocked.Increment(ref _orderSerialNumber).ToString("D5");
+        var orderNumber = $"E{serialNumber[1..]}";
+        var taiwanNow = DateTime.UtcNow.AddHours(8);
+        var (date, time) = (taiwanNow.ToString("yyyyMMdd"), taiwanNow.ToString("HHmmss"));
+        var (branchCode, accountNumber, quantity) = (Field("BHNO"), Field("ACNO"), Field("ORDQUAN1"));
+        var buySell = Field("BSCODE1");
+        var accountName = FindClient(Field("REGUSRID"))?.Accounts
+            .FirstOrDefault(a => a.BranchCode == branchCode && a.AccountNumber == accountNumber)?.Name ?? "-";
+
+        var result = Records(Record(
+            new XElement("ORDNO", orderNumber), new XElement("ORDSNO", serialNumber),
+            new XElement("BHNO", branchCode), new XElement("ACNO", accountNumber),
+            new XElement("SYMB1", Field("SYMB1")), new XElement("BSCODE1", buySell),
+            new XElement("ORDQUAN1", quantity), new XElement("ORDSTATUS", "0"), new XElement("UDERTAG", Field("UDERTAG"))));
+        onTaskResultMessage?.Invoke(this, new TaskWorker(workid, result), "OrdFO");
+
+        // Tags of the order (1000) and execution (2000) reports; values hold no spaces.
+        var tags = new List<(string, string)>
+        {
+            ("901", serialNumber), ("903", Field("SRCCODE2")), ("904", $"{branchCode}{accountNumber}"), ("905", Field("ORDKIND")),
+            ("908", date), ("909", date), ("911", orderNumber), ("912", branchCode), ("913", accountNumber), ("914", accountName),
+            ("916", time), ("920", Field("SYMB1")),
+            ("921", CommodityNames.GetValueOrDefault(Field("SYMB1"), Field("SYMB1")) + Field("STLMENTM1")[^2..]), ("922", Field("ORDCOND")), ("924", "自動"), ("926", "市價"),
+            ("927", buySell), ("928", buySell == "B" ? "買進" : "賣出"), ("931", Field("STLMENTM1")), ("940", Field("ORDPRIC1")),
+            ("942", quantity), ("950", "0000"), ("951", "委託成功"), ("952", "0000"), ("953", "委託成功"), ("998", Field("UDERTAG")),
+        };
+        Publish("TscRsp", Report("1000", tags));
+        tags.RemoveAll(tag => tag.Item1 == "951" || tag.Item1 == "953");
+        tags.AddRange([("915", time), ("941", Field("ORDPRIC1")), ("943", "0"), ("944", "0"), ("945", quantity), ("953", "全部成交")]);
+        Publish("TscRsp", Report("2000", tags));
+        return 0;
+    }
+
+    private static string Report(string type, IEnumerable<(string Tag, string Value)> tags)
+        => $"{type}\t#\n900 {type} " + string.Join(' ', tags.Select(tag => $"{tag.Tag} {tag.Value}"));
 
     /// <summary>
     /// SSOLOGINALL: the first param is the ID number and the third the MD5 of the password.
@@ -164,6 +219,23 @@ public sealed class TscCliStandIn : tscCli
     private sealed record ClientAccounts(string IdNumber, string Password, List<FuturesAccount> Accounts);
 
     private sealed record FuturesAccount(string BranchCode, string AccountNumber, string Name);
+
+    /// <summary>
+    /// The finished task handed to onTaskResultMessage.
+    /// </summary>
+    private sealed class TaskWorker(string workId, string result) : TscCliTaskWorker
+    {
+        public string getWorkId() => workId;
+        public string getResult() => result;
+        public string getXmlReq() => throw new NotSupportedException();
+        public int getLastState() => throw new NotSupportedException();
+        public int close() => throw new NotSupportedException();
+        public string receive(int waitms) => throw new NotSupportedException();
+        public string receiveAndClose() => throw new NotSupportedException();
+        public int getCtrlID() => throw new NotSupportedException();
+        public int getErrorCode() => throw new NotSupportedException();
+        public string getErrorMessage() => throw new NotSupportedException();
+    }
 
     /// <summary>
     /// A subscription: receive hands out the published messages in order, or null when none wait.

@@ -3,7 +3,7 @@
 // Data/strategies.json, records hot-month and settlement posts), the notify API (checks the
 // sequence/tokenID headers against its key and prints each push), the VA server (verifies a CMS
 // signature over the text, signed by the certificate of the given serial number whose subject holds
-// the ID number) and the e-commerce database (a
+// the ID number), FOMS (Foms.cs) and the e-commerce database (a
 // SQLite file with viw_order, made from Data/eCommerce.seed.sql when missing). Ports and the key are
 // in servers.json beside this file; command-line arguments override them.
 using System.Collections.Concurrent;
@@ -96,6 +96,8 @@ public static class Servers
             Console.WriteLine($"[notify] {push.IdNumber} {push.Title}\n{push.Content}");
             return Results.Ok();
         }).RequireHost(notify);
+
+        Foms.Start(int.Parse(settings["FomsPlaceOrderPort"]!), int.Parse(settings["FomsOrderReportPort"]!));
 
         var va = Listen("VaPort");
         app.MapPost("/", (JsonElement body) =>

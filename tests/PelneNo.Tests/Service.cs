@@ -1,14 +1,18 @@
+using System.Net;
 using System.Net.Http.Headers;
 using System.Net.Http.Json;
 using System.Security.Claims;
 using System.Text;
 using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.IdentityModel.JsonWebTokens;
 using Microsoft.IdentityModel.Tokens;
 using Coravel.Invocable;
 using Microsoft.Extensions.Logging.Abstractions;
 using PelneNo.Configurations;
+using PelneNo.Helpers;
 using PelneNo.Models.Database;
 using PelneNo.Models.POJO;
 using PelneNo.Services;
@@ -37,6 +41,17 @@ public sealed class Service : WebApplicationFactory<Program>
         return servers;
     });
 
+    /// <summary>
+    /// The service's clock runs from Wednesday 03:00 UTC of this week, outside every FOMS maintenance
+    /// window, whatever day and hour the tests run.
+    /// </summary>
+    static Service()
+    {
+        var now = DateTime.UtcNow;
+        var offset = now.Date.AddDays(DayOfWeek.Wednesday - now.DayOfWeek).AddHours(3) - now;
+        DateTimeWrapper.UtcNow = () => DateTime.UtcNow + offset;
+    }
+
     public Service() : this("main") { }
 
     internal Service(string folder)
@@ -53,6 +68,29 @@ public sealed class Service : WebApplicationFactory<Program>
     public string Folder { get; }
 
     /// <summary>
+    /// Test connections have no remote address; a request names the one it comes from in
+    /// X-Remote-Address.
+    /// </summary>
+    protected override void ConfigureWebHost(IWebHostBuilder builder)
+        => builder.ConfigureServices(services => services.AddSingleton<IStartupFilter, RemoteAddressFilter>());
+
+    private sealed class RemoteAddressFilter : IStartupFilter
+    {
+        public Action<IApplicationBuilder> Configure(Action<IApplicationBuilder> next) => app =>
+        {
+            app.Use((context, nextMiddleware) =>
+            {
+                if (context.Request.Headers.TryGetValue("X-Remote-Address", out var address))
+                {
+                    context.Connection.RemoteIpAddress = IPAddress.Parse(address.ToString());
+                }
+                return nextMiddleware(context);
+            });
+            next(app);
+        };
+    }
+
+    /// <summary>
     /// Puts this service's start-up settings back into ConfigurationHelper, which every host in the
     /// process shares, after a test started another host.
     /// </summary>
@@ -62,12 +100,20 @@ public sealed class Service : WebApplicationFactory<Program>
     /// <summary>
     /// Waits for the contract lists that the start-up jobs load from the quote server.
     /// </summary>
-    public async Task ContractListsLoadedAsync()
+    public Task ContractListsLoadedAsync()
     {
         var contractInfos = Services.GetRequiredService<ContractInfoService>();
-        for (var tries = 0; contractInfos.GetContractInfoBySymbolRoot("TXF") is null || contractInfos.GetContractInfoBySymbolRoot("NQ") is null; tries++)
+        return EventuallyAsync(() => contractInfos.GetContractInfoBySymbolRoot("TXF") is not null && contractInfos.GetContractInfoBySymbolRoot("NQ") is not null);
+    }
+
+    /// <summary>
+    /// Waits up to ten seconds for what the service does after it answered.
+    /// </summary>
+    public static async Task EventuallyAsync(Func<bool> done)
+    {
+        for (var tries = 0; !done(); tries++)
         {
-            Assert.True(tries < 100, "the contract lists did not load");
+            Assert.True(tries < 100, "not done within ten seconds");
             await Task.Delay(100);
         }
     }

@@ -56,7 +56,7 @@ namespace PelneNo.LordeRel
             }
 
             // 根據回報類型分發處理
-            if (report.ResponseCode == "order")
+            if (report.ResponseType == OrderExecutionReport.ORDER)
             {
                 var orderLog = report.ToOrderLog();
                 await HandleOrderLog(orderLog);
