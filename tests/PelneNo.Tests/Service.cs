@@ -10,10 +10,14 @@ using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.IdentityModel.JsonWebTokens;
 using Microsoft.IdentityModel.Tokens;
 using Coravel.Invocable;
+using Coravel.Scheduling.Schedule;
+using Coravel.Scheduling.Schedule.Interfaces;
+using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Logging.Abstractions;
 using PelneNo.Configurations;
 using PelneNo.Helpers;
 using PelneNo.Models.Database;
+using PelneNo.Models.PO;
 using PelneNo.Models.POJO;
 using PelneNo.Services;
 using StandIns;
@@ -119,6 +123,26 @@ public sealed class Service : WebApplicationFactory<Program>
     }
 
     /// <summary>
+    /// Runs what this service's schedule holds for that Taipei minute, with its settings in
+    /// ConfigurationHelper and the clock a few seconds into the minute.
+    /// </summary>
+    public async Task RunScheduleAtAsync(DateTime taipeiTime)
+    {
+        var utc = DateTime.SpecifyKind(taipeiTime.AddHours(-8), DateTimeKind.Utc);
+        var clock = DateTimeWrapper.UtcNow;
+        DateTimeWrapper.UtcNow = () => utc.AddSeconds(5);
+        RestoreSettings();
+        try
+        {
+            await ((Scheduler)Services.GetRequiredService<IScheduler>()).RunAtAsync(utc);
+        }
+        finally
+        {
+            DateTimeWrapper.UtcNow = clock;
+        }
+    }
+
+    /// <summary>
     /// Runs a job as the scheduler does: resolved in a scope of its own.
     /// </summary>
     public async Task RunAsync<TJob>() where TJob : IInvocable
@@ -126,6 +150,29 @@ public sealed class Service : WebApplicationFactory<Program>
         using var scope = Services.CreateScope();
         await scope.ServiceProvider.GetRequiredService<TJob>().Invoke();
     }
+
+    /// <summary>
+    /// A valid condition written straight into the database, with its client, activated at the
+    /// given UTC time.
+    /// </summary>
+    public Task<long> ActivateInDatabaseAsync(string idNumber, int strategyId, DateTime activated) => InDatabaseAsync(async database =>
+    {
+        if (!await database.Client.AnyAsync(c => c.IDNumber == idNumber))
+        {
+            database.Client.Add(new Client { IDNumber = idNumber });
+        }
+        var condition = new TradingCondition
+        {
+            StrategyId = strategyId, IDNumber = idNumber, BranchCode = "888", AccountNumber = "1234567", IpAddress = "10.0.0.8",
+            ActivateDatetime = activated, Valid = true, SymbolRoot = "MXF", ContractMonth = "000000", OrderMultiplier = 1,
+        };
+        database.TradingCondition.Add(condition);
+        await database.SaveChangesAsync();
+        return condition.Id;
+    });
+
+    public Task<bool> IsValidAsync(long conditionId)
+        => InDatabaseAsync(database => database.TradingCondition.Where(c => c.Id == conditionId).Select(c => c.Valid).SingleAsync());
 
     /// <summary>
     /// Works on the service's database directly, as another writer would.

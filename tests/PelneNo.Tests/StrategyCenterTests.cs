@@ -5,7 +5,6 @@ using Microsoft.EntityFrameworkCore;
 using PelneNo.Helpers;
 using PelneNo.Jobs;
 using PelneNo.Models.DTO;
-using PelneNo.Models.PO;
 using PelneNo.Models.POJO;
 using StandIns;
 
@@ -76,6 +75,7 @@ public class StrategyCenterTests(Service service)
     public async Task ContractsSettlingTodayGetOneSettlementRuleEach()
     {
         await service.ContractListsLoadedAsync();
+        var posted = Servers.SettlementRules.Count;
         var clock = DateTimeWrapper.UtcNow;
         DateTimeWrapper.UtcNow = () => new DateTime(2026, 12, 16, 6, 5, 0, DateTimeKind.Utc);
         try
@@ -88,7 +88,7 @@ public class StrategyCenterTests(Service service)
             DateTimeWrapper.UtcNow = clock;
         }
 
-        var rules = Servers.SettlementRules.Select(r => (
+        var rules = Servers.SettlementRules.Skip(posted).Select(r => (
             r.GetProperty("symbolRoot").GetString(),
             r.GetProperty("contractMonth").GetString(),
             r.GetProperty("settlementPrice").GetDecimal())).ToList();
@@ -98,29 +98,13 @@ public class StrategyCenterTests(Service service)
     [Fact]
     public async Task ConditionsWhoseSubscriptionEndedAreDeactivatedAndTheClientIsTold()
     {
-        var (ended, subscribed) = await service.InDatabaseAsync(async database =>
-        {
-            if (!await database.Client.AnyAsync(c => c.IDNumber == "A123456789"))
-            {
-                database.Client.Add(new Client { IDNumber = "A123456789" });
-            }
-            TradingCondition Condition(int strategyId) => new()
-            {
-                StrategyId = strategyId, IDNumber = "A123456789", BranchCode = "888", AccountNumber = "1234567", IpAddress = "10.0.0.8",
-                ActivateDatetime = DateTimeWrapper.Now, Valid = true, SymbolRoot = "MXF", ContractMonth = "000000", OrderMultiplier = 1,
-            };
-            var conditions = (Condition(3), Condition(1));
-            database.TradingCondition.AddRange(conditions.Item1, conditions.Item2);
-            await database.SaveChangesAsync();
-            return (conditions.Item1.Id, conditions.Item2.Id);
-        });
+        var ended = await service.ActivateInDatabaseAsync("A123456789", 3, DateTimeWrapper.Now);
+        var subscribed = await service.ActivateInDatabaseAsync("A123456789", 1, DateTimeWrapper.Now);
 
         await service.RunAsync<CheckSubscriptionValidityJob>();
 
-        var valid = await service.InDatabaseAsync(database => database.TradingCondition
-            .Where(c => c.Id == ended || c.Id == subscribed).ToDictionaryAsync(c => c.Id, c => c.Valid));
-        Assert.False(valid[ended]);
-        Assert.True(valid[subscribed]);
+        Assert.False(await service.IsValidAsync(ended));
+        Assert.True(await service.IsValidAsync(subscribed));
         Assert.Contains(Servers.Pushes, p => p.IdNumber == "A123456789" && p.Title == "策略訂閱到期通知" && p.Content.Contains("小台當沖"));
         await service.InDatabaseAsync(database => database.TradingCondition.Where(c => c.Id == subscribed).ExecuteUpdateAsync(c => c.SetProperty(t => t.Valid, false)));
     }
