@@ -109,9 +109,8 @@ public sealed class TscCliStandIn : tscCli
         {
             ("901", serialNumber), ("903", Field("SRCCODE2")), ("904", $"{branchCode}{accountNumber}"), ("905", Field("ORDKIND")),
             ("908", date), ("909", date), ("911", orderNumber), ("912", branchCode), ("913", accountNumber), ("914", accountName),
-            ("916", time), ("920", Field("SYMB1")),
-            ("921", CommodityNames.GetValueOrDefault(Field("SYMB1"), Field("SYMB1")) + Field("STLMENTM1")[^2..]), ("922", Field("ORDCOND")), ("924", "自動"), ("926", "市價"),
-            ("927", buySell), ("928", buySell == "B" ? "買進" : "賣出"), ("931", Field("STLMENTM1")), ("940", Field("ORDPRIC1")),
+            ("916", time), ("920", Field("SYMB1")), ("921", CommodityNames.GetValueOrDefault(Field("SYMB1"), Field("SYMB1")) + Field("STLMENTM1")[^2..]),
+            ("922", Field("ORDCOND")), ("924", "自動"), ("926", "市價"), ("927", buySell), ("928", buySell == "B" ? "買進" : "賣出"), ("931", Field("STLMENTM1")), ("940", Field("ORDPRIC1")),
             ("942", quantity), ("950", "0000"), ("951", "委託成功"), ("952", "0000"), ("953", "委託成功"), ("998", Field("UDERTAG")),
         };
         Publish("TscRsp", Report("1000", tags));

@@ -31,7 +31,15 @@ public sealed class SimpleTcpClient : IDisposable
     public void Connect()
     {
         _client = new TcpClient();
-        _client.Connect(_ip, _port);
+        try
+        {
+            _client.Connect(_ip, _port);
+        }
+        catch
+        {
+            _client.Dispose();
+            throw;
+        }
         _stream = _client.GetStream();
         _cancellation = new CancellationTokenSource();
         IsConnected = true;
