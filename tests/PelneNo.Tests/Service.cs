@@ -51,6 +51,9 @@ public sealed class Service : WebApplicationFactory<Program>
     /// </summary>
     static Service()
     {
+        // A new database starts with no deactivation schedule, so no real-time run ends the tests'
+        // conditions; a restart reads the mode from the database.
+        Environment.SetEnvironmentVariable("ClientOrderSettings__DeactivateCronJob__Mode", "0");
         var now = DateTime.UtcNow;
         var offset = now.Date.AddDays(DayOfWeek.Wednesday - now.DayOfWeek).AddHours(3) - now;
         DateTimeWrapper.UtcNow = () => DateTime.UtcNow + offset;
