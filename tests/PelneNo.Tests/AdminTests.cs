@@ -1,6 +1,7 @@
 using System.Net;
 using System.Net.Http.Json;
 using Microsoft.AspNetCore.Mvc;
+using Microsoft.EntityFrameworkCore;
 using PelneNo.Models.DTO;
 
 namespace PelneNo.Tests;
@@ -24,6 +25,21 @@ public class AdminTests(Service service)
         Assert.Contains("MinOrderMultiplier must be a negative integer", await outOfRange.Content.ReadAsStringAsync());
 
         await admin.PatchAsJsonAsync("api/clientOrderSettings", new { maxOrderMultiplier = 3 });
+    }
+
+    [Fact]
+    public async Task StatisticsCountValidSubscriptionsHereAndValidConditionsOfStrategiesTheCenterKnows()
+    {
+        var fresh = new Service("statistics");
+        await fresh.ActivateInDatabaseAsync("A123456789", 1, DateTime.UtcNow);
+        await fresh.ActivateInDatabaseAsync("B223456789", 1, DateTime.UtcNow);
+        var invalid = await fresh.ActivateInDatabaseAsync("A123456789", 2, DateTime.UtcNow);
+        await fresh.InDatabaseAsync(database => database.TradingCondition.Where(c => c.Id == invalid).ExecuteUpdateAsync(c => c.SetProperty(t => t.Valid, false)));
+
+        var statistics = await fresh.ClientWith(fresh.Token("Admin")).GetFromJsonAsync<List<GetStrategySubscriptionStatisticDto>>("api/strategies");
+        service.RestoreSettings();
+
+        Assert.Equal([(1, 2, 2), (2, 1, 0)], statistics!.Select(s => (s.Strategy.Id, s.SubscriptionCount, s.ActivatedCount)).Order());
     }
 
     [Fact]
