@@ -8,4 +8,4 @@ dotnet run --no-build --project ../../stubs/Servers -- --ECommerceDb "$PWD/eComm
 servers=$!
 trap 'kill $servers 2>/dev/null' EXIT
 until (exec 3<>/dev/tcp/127.0.0.1/8080) 2>/dev/null; do sleep 0.5; done
-dotnet run --no-build --urls "${URLS:-http://127.0.0.1:5000}"
+TZ=Asia/Taipei dotnet run --no-build --urls "${URLS:-http://127.0.0.1:5000}"

@@ -34,6 +34,7 @@ public sealed class TscCliStandIn : tscCli
     /// Chinese names of the commodities the platform trades here.
     /// </summary>
     private static readonly Dictionary<string, string> CommodityNames = new() { ["TXF"] = "臺股期貨", ["MXF"] = "小型臺指" };
+    private static readonly Dictionary<string, string> PriceKinds = new() { ["0"] = "限價", ["2"] = "市價", ["3"] = "停損限價", ["4"] = "停損市價" };
 
     public event _DTscCliEvents_onConnectionExceptionEventHandler? onConnectionException;
 
@@ -110,7 +111,7 @@ public sealed class TscCliStandIn : tscCli
             ("901", serialNumber), ("903", Field("SRCCODE2")), ("904", $"{branchCode}{accountNumber}"), ("905", Field("ORDKIND")),
             ("908", date), ("909", date), ("911", orderNumber), ("912", branchCode), ("913", accountNumber), ("914", accountName),
             ("916", time), ("920", Field("SYMB1")), ("921", CommodityNames.GetValueOrDefault(Field("SYMB1"), Field("SYMB1")) + Field("STLMENTM1")[^2..]),
-            ("922", Field("ORDCOND")), ("924", "自動"), ("926", "市價"), ("927", buySell), ("928", buySell == "B" ? "買進" : "賣出"), ("931", Field("STLMENTM1")), ("940", Field("ORDPRIC1")),
+            ("922", Field("ORDCOND")), ("924", "自動"), ("926", PriceKinds.GetValueOrDefault(Field("PRICEKIND"), Field("PRICEKIND"))), ("927", buySell), ("928", buySell == "B" ? "買進" : "賣出"), ("931", Field("STLMENTM1")), ("940", Field("ORDPRIC1")),
             ("942", quantity), ("950", "0000"), ("951", "委託成功"), ("952", "0000"), ("953", "委託成功"), ("998", Field("UDERTAG")),
         };
         Publish("TscRsp", Report("1000", tags));

@@ -90,6 +90,8 @@ public class ExpiryJobTests(Service service, ExpiryModeService expiry) : IClassF
         var expired = await ActivatedOnAsync("A123456789", 12);
         var kept = await ActivatedOnAsync("A123456789", 13);
         var notices = Servers.Pushes.Count(p => p.IdNumber == "A123456789" && p.Title == "跟單設定重置通知");
+        int ExpiryNotices() => Servers.Pushes.Count(p => p.IdNumber == "A123456789" && p.Title == "跟單設定到期通知");
+        var expiryNotices = ExpiryNotices();
 
         await expiry.Running.RunScheduleAtAsync(new DateTime(2026, 12, 16, 13, 59, 0));
         Assert.True(await expiry.Running.IsValidAsync(expired));
@@ -98,6 +100,8 @@ public class ExpiryJobTests(Service service, ExpiryModeService expiry) : IClassF
         Assert.False(await expiry.Running.IsValidAsync(expired));
         Assert.True(await expiry.Running.IsValidAsync(kept));
         Assert.Equal(notices + 1, Servers.Pushes.Count(p => p.IdNumber == "A123456789" && p.Title == "跟單設定重置通知"));
+        // Only the condition that the next day's run deactivates is told it expires.
+        Assert.Equal(expiryNotices + 1, ExpiryNotices());
     }
 
     [Fact]

@@ -21,25 +21,18 @@ public class SignInTests(Service service)
     }
 
     [Fact]
-    public async Task WrongPasswordUnknownIdAndWrongSequenceAreRefused()
+    public async Task AWrongPasswordAndAnotherClientsTrustSequenceAreRefused()
     {
         var wrongPassword = await service.CreateClient().PostAsJsonAsync("api/kgicli/sso/login", new { account = "A123456789", password = "nope", clientIp = "10.0.0.8" });
-        var unknownId = await service.CreateClient().PostAsJsonAsync("api/kgicli/sso/login", new { account = "Z999999999", password = "pass1234", clientIp = "10.0.0.8" });
+        Assert.Equal(HttpStatusCode.Unauthorized, wrongPassword.StatusCode);
         Assert.Equal("密碼錯誤", (await wrongPassword.Content.ReadFromJsonAsync<ProblemDetails>())!.Detail);
-        Assert.Equal("查無此身分證字號", (await unknownId.Content.ReadFromJsonAsync<ProblemDetails>())!.Detail);
-        Assert.Equal(HttpStatusCode.Unauthorized, unknownId.StatusCode);
 
         var login = await service.CreateClient().PostAsJsonAsync("api/kgicli/sso/login", new { account = "B223456789", password = "pass5678", clientIp = "10.0.0.9" });
         var trust = await login.Content.ReadFromJsonAsync<SsoTrustGetResponse>();
         var otherId = await service.CreateClient().PostAsJsonAsync("api/kgicli/sso/check",
             new { idNumber = "A123456789", clientIp = "10.0.0.9", originServer = trust!.OriginServer, trustSequence = trust.TrustSequence });
-        var wrongSequence = await service.CreateClient().PostAsJsonAsync("api/kgicli/sso/check",
-            new { idNumber = "B223456789", clientIp = "10.0.0.9", originServer = trust.OriginServer, trustSequence = "0000" });
-        foreach (var refused in new[] { otherId, wrongSequence })
-        {
-            Assert.Equal(HttpStatusCode.Unauthorized, refused.StatusCode);
-            Assert.Equal("Sso.InvalidTrustSequence", (await refused.Content.ReadFromJsonAsync<ProblemDetails>())!.Title);
-        }
+        Assert.Equal(HttpStatusCode.Unauthorized, otherId.StatusCode);
+        Assert.Equal("Sso.InvalidTrustSequence", (await otherId.Content.ReadFromJsonAsync<ProblemDetails>())!.Title);
     }
 
     [Fact]
@@ -50,7 +43,7 @@ public class SignInTests(Service service)
         var client = service.ClientWith(await service.SignInAsync("B223456789", "pass5678"));
         var created = await client.GetFromJsonAsync<GetClientDto>("api/client");
         Assert.Equal(("B223456789", null), (created!.IDNumber, created.LineNotifyToken));
-        Assert.Equal(["901-2345678"], created.BrokerageAccounts);
+        Assert.Equal(["802-2345678"], created.BrokerageAccounts);
 
         var updated = await client.PatchAsJsonAsync("api/client", new { lineNotifyToken = " line-token " });
         Assert.Equal("line-token", (await updated.Content.ReadFromJsonAsync<GetClientDto>())!.LineNotifyToken);

@@ -59,6 +59,8 @@ public class TradingSignalTests(Service service)
         await service.ContractListsLoadedAsync();
         var client = service.ClientWith(await service.SignInAsync());
         var condition = await ActivateAsync(client, 1, "MXF", 2);
+        var otherClient = service.ClientWith(await service.SignInAsync("B223456789", "pass5678"));
+        var otherCondition = await ActivateAsync(otherClient, 1, "TXF", 1, "802-2345678", "B223456789");
         var pushes = Servers.Pushes.Count;
 
         var signalId = Interlocked.Increment(ref _signalId);
@@ -66,8 +68,9 @@ public class TradingSignalTests(Service service)
         Assert.Equal(HttpStatusCode.OK, (await SendAsync("127.0.0.1", Signal(1, 0, 1, signalId))).StatusCode);
 
         var orderLog = Assert.Single(await OrderLogsAsync(client, condition.Id, 1));
-        Assert.Equal(("MXF", "小型臺指12", "B", 2, "202612", "888-1234567", "委託成功"),
-            (orderLog.Symbol, orderLog.SymbolChineseName, orderLog.BuySell, orderLog.OrderQty, orderLog.ContractMonth, orderLog.BrokerageAccount, orderLog.Status));
+        Assert.Equal(("MXF", "小型臺指12", "B", 2, "202612", "888-1234567", "委託成功", "市價"),
+            (orderLog.Symbol, orderLog.SymbolChineseName, orderLog.BuySell, orderLog.OrderQty, orderLog.ContractMonth, orderLog.BrokerageAccount, orderLog.Status, orderLog.OrderType));
+        Assert.Equal("802-2345678", Assert.Single(await OrderLogsAsync(otherClient, otherCondition.Id, 1)).BrokerageAccount);
         Assert.Equal("台指趨勢", orderLog.StrategyDisplayName);
         var execution = await service.InDatabaseAsync(database => database.Set<ExecutionLog>().SingleAsync(e => e.TradingConditionId == condition.Id));
         Assert.Equal((2, 0), (execution.DealtQty, execution.UnDealtQty));
@@ -77,6 +80,7 @@ public class TradingSignalTests(Service service)
         Assert.Equal(1, Notices().Count(title => title == "策略訊號觸發通知"));
 
         await client.DeleteAsync($"api/client/tradingConditions/{condition.Id}");
+        await otherClient.DeleteAsync($"api/client/tradingConditions/{otherCondition.Id}");
     }
 
     [Fact]
@@ -100,23 +104,25 @@ public class TradingSignalTests(Service service)
     public async Task AnAccountAtTheDailyLimitIsToldAndGetsNoOrder()
     {
         await service.ContractListsLoadedAsync();
-        var client = service.ClientWith(await service.SignInAsync("B223456789", "pass5678"));
-        var condition = await ActivateAsync(client, 1, "TXF", 1, "901-2345678", "B223456789");
+        var client = service.ClientWith(await service.SignInAsync());
+        var condition = await ActivateAsync(client, 1, "TXF", 1, "888-7654321");
         await service.InDatabaseAsync(database =>
         {
             database.OrderLog.AddRange(Enumerable.Range(0, ConfigurationHelper.MaxDailyOrderLimit).Select(i => new OrderLog
             {
                 TradingConditionId = condition.Id, StrategyId = 1, OrderSource = "E", OrderNumber = $"L{i}", OrderSerialNumber = $"L{condition.Id}-{i}",
-                BrokerageAccount = "901-2345678", Symbol = "TXF", BuySell = "B", OrderPrice = "0", OrderQty = 1, TimeInForce = "F",
+                BrokerageAccount = "888-7654321", Symbol = "TXF", BuySell = "B", OrderPrice = "0", OrderQty = 1, TimeInForce = "F",
                 PositionType = "自動", OrderType = "市價", OrderDatetime = "-", RecordDatetime = DateTimeWrapper.Now.AddHours(-1),
                 ContractMonth = "202612", OrderStatus = "委託成功", Status = "委託成功", ErrorCode = "", ErrorMessage = "",
             }));
             return database.SaveChangesAsync();
         });
 
+        int Failures() => Servers.Pushes.Count(p => p.IdNumber == "A123456789" && p.Title == "跟單失敗通知");
+        var failures = Failures();
         await SendAsync("127.0.0.1", Signal(1, 0, 1));
 
-        Assert.Contains(Servers.Pushes, p => p.IdNumber == "B223456789" && p.Title == "跟單失敗通知");
+        Assert.Equal(failures + 1, Failures());
         await Task.Delay(500);
         Assert.Equal(ConfigurationHelper.MaxDailyOrderLimit, (await OrderLogsAsync(client, condition.Id, 0)).Count);
 

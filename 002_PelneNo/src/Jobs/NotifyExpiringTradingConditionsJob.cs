@@ -7,7 +7,7 @@ namespace PelneNo.Jobs;
 
 /// <summary>
 /// 條件單有效天數模式：每小時通知下一次 14:00 停用排程將停用的交易條件，距停用不足 24 小時時發送；
-/// 相同內容的通知只發送一次。
+/// 14:00 當小時不含本次停用的交易條件；相同內容的通知只發送一次。
 /// </summary>
 public sealed class NotifyExpiringTradingConditionsJob(UnitOfWork _unitOfWork, INotifyService _notifyService) : IInvocable
 {
@@ -27,8 +27,12 @@ public sealed class NotifyExpiringTradingConditionsJob(UnitOfWork _unitOfWork, I
         }
 
         var checkDate = DeactivateExpiredTradingConditionsJob.CheckDate(nextRun.Date);
+        // 停用排程當小時，本次停用的交易條件不再通知
+        var thisRunCheckDate = taiwanNow.Hour == DeactivateExpiredTradingConditionsJob.RunTime.Hours
+            ? DeactivateExpiredTradingConditionsJob.CheckDate(taiwanNow.Date) : (DateTime?)null;
         var tradingConditions = await _unitOfWork.TradingConditionRepository.ListTradingConditionsWithClientAsync(true);
-        foreach (var tradingCondition in tradingConditions.Where(t => DeactivateExpiredTradingConditionsJob.IsExpired(t, checkDate)))
+        foreach (var tradingCondition in tradingConditions.Where(t => DeactivateExpiredTradingConditionsJob.IsExpired(t, checkDate)
+            && !(thisRunCheckDate is { } date && DeactivateExpiredTradingConditionsJob.IsExpired(t, date))))
         {
             await _notifyService.SendConditionExpiryNotificationAsync(tradingCondition, tradingCondition.Client!, hoursBeforeExpiry, nextRun.AddHours(-8));
         }

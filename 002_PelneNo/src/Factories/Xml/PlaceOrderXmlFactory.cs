@@ -27,6 +27,7 @@ public static class PlaceOrderXmlFactory
                 CallPutFlag1 = string.Empty,
                 SettlementMonth1 = contractMonth,
                 StrikePrice1 = "0",
+                PriceKind = "2",
                 BsCode1 = buySell,
                 OrderPrice1 = 0,
                 OrderQty1 = quantity,
