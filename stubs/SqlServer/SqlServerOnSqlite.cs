@@ -38,9 +38,9 @@ public sealed class SqlServerOnSqliteCommandBuilder(RelationalCommandBuilderDepe
 
     public override IRelationalCommand Build()
     {
-        var command = (RelationalCommand)base.Build();
-        var parameters = command.Parameters.Select(p => p is CompositeRelationalParameter raw
-            ? new CompositeRelationalParameter(raw.InvariantName, raw.RelationalParameters.Select(r => new SqlParameterOnSqlite(r)).ToList())
+        var command = base.Build();
+        var parameters = command.Parameters.Select(p => p is CompositeRelationalParameter composite
+            ? new CompositeRelationalParameter(composite.InvariantName, composite.RelationalParameters.Select(r => new SqlParameterOnSqlite(r)).ToList())
             : p).ToList();
         return new RelationalCommand(Dependencies, ToSqlite(command.CommandText), ToSqlite(command.LogCommandText), parameters);
     }

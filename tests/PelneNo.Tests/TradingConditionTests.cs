@@ -18,8 +18,9 @@ public class TradingConditionTests(Service service)
     /// fields the service joins, by a certificate whose subject holds the ID number.
     /// </summary>
     internal static object Condition(int strategyId, string symbolRoot, string account = "888-1234567",
-        string contractMonth = "000000", int multiplier = 1, string signerId = "A123456789")
+        int multiplier = 1, string signerId = "A123456789")
     {
+        const string contractMonth = "000000";
         var text = $"{strategyId},{symbolRoot},{contractMonth},{multiplier},{account},10.0.0.8";
         using var rsa = RSA.Create(2048);
         using var certificate = new CertificateRequest($"CN={signerId}", rsa, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1)
@@ -58,21 +59,21 @@ public class TradingConditionTests(Service service)
     }
 
     [Theory]
-    [InlineData(HttpStatusCode.NotFound, "Client.NotFoundBrokerageAccount", 1, "MXF", "888-9999999", "000000", 1, "A123456789")]
-    [InlineData(HttpStatusCode.BadRequest, "下單倍數需介於", 1, "MXF", "888-1234567", "000000", 4, "A123456789")]
-    [InlineData(HttpStatusCode.BadRequest, "下單倍數不可為0", 1, "MXF", "888-1234567", "000000", 0, "A123456789")]
-    [InlineData(HttpStatusCode.NotFound, "Subscription.NotFound", 3, "MXF", "888-1234567", "000000", 1, "A123456789")]
-    [InlineData(HttpStatusCode.NotFound, "Strategy.NotFound", 9, "MXF", "888-1234567", "000000", 1, "A123456789")]
-    [InlineData(HttpStatusCode.BadRequest, "TradingCondition.InvalidSymbolRootAndContractMonth", 1, "NQ", "888-1234567", "000000", 1, "A123456789")]
-    [InlineData(HttpStatusCode.BadRequest, "憑證不屬於此身分證字號", 1, "MXF", "888-1234567", "000000", 1, "B223456789")]
+    [InlineData(HttpStatusCode.NotFound, "Client.NotFoundBrokerageAccount", 1, "MXF", "888-9999999", 1, "A123456789")]
+    [InlineData(HttpStatusCode.BadRequest, "下單倍數需介於", 1, "MXF", "888-1234567", 4, "A123456789")]
+    [InlineData(HttpStatusCode.BadRequest, "下單倍數不可為0", 1, "MXF", "888-1234567", 0, "A123456789")]
+    [InlineData(HttpStatusCode.NotFound, "Subscription.NotFound", 3, "MXF", "888-1234567", 1, "A123456789")]
+    [InlineData(HttpStatusCode.NotFound, "Strategy.NotFound", 9, "MXF", "888-1234567", 1, "A123456789")]
+    [InlineData(HttpStatusCode.BadRequest, "TradingCondition.InvalidSymbolRootAndContractMonth", 1, "NQ", "888-1234567", 1, "A123456789")]
+    [InlineData(HttpStatusCode.BadRequest, "憑證不屬於此身分證字號", 1, "MXF", "888-1234567", 1, "B223456789")]
     public async Task RefusalsReachTheClientAsProblems(HttpStatusCode status, string problem, int strategyId, string symbolRoot,
-        string account, string contractMonth, int multiplier, string signerId)
+        string account, int multiplier, string signerId)
     {
         await service.ContractListsLoadedAsync();
         var client = service.ClientWith(await service.SignInAsync());
 
         var refused = await client.PostAsJsonAsync("api/client/tradingConditions",
-            Condition(strategyId, symbolRoot, account, contractMonth, multiplier, signerId));
+            Condition(strategyId, symbolRoot, account, multiplier, signerId));
 
         Assert.Equal(status, refused.StatusCode);
         Assert.Contains(problem, await refused.Content.ReadAsStringAsync());
