@@ -1,6 +1,7 @@
 // Stand-in for FOMS, the overseas order server, on two TCP ports. On the place-order port, a 301
 // request (STX, 25-byte header, fixed-width body, ETX 03 0A) is accepted at once: it gets a 301
-// reply with a new NetId, then every client on the order-report port gets a 900 order report.
+// reply with a new NetId, then every client on the order-report port gets a 900 order report, and a
+// second later another one, when the exchange has taken the order and given it its number.
 using System.Collections.Concurrent;
 using System.Net;
 using System.Net.Sockets;
@@ -11,6 +12,7 @@ namespace StandIns;
 public static class Foms
 {
     private static readonly ConcurrentDictionary<NetworkStream, byte> ReportClients = new();
+    private static readonly SemaphoreSlim ReportWriting = new(1, 1);
     private static long _netId = DateTime.UtcNow.Ticks % 1_000_000_000_000;
 
     public static void Start(int placeOrderPort, int orderReportPort)
@@ -116,12 +118,31 @@ public static class Foms
         Put(178, netId);
         Put(194, order[151..164]);                 // order price
         Put(220, order[147..151]);                 // quantity
-        var body = Encoding.UTF8.GetBytes(report + "委託成功");
-
-        await Task.Delay(200);
-        foreach (var client in ReportClients.Keys)
+        _ = Task.Run(async () =>
         {
-            await client.WriteAsync(Frame(appCode, "        ", "900", body));
+            await Task.Delay(200);
+            await ReportAsync(appCode, report + "委託成功");
+            await Task.Delay(1000);
+            Put(40, netId[^10..]);                 // exchange order number
+            Put(120, $"{DateTime.UtcNow.AddHours(8):HHmmss}");
+            await ReportAsync(appCode, report + "委託成功");
+        });
+    }
+
+    private static async Task ReportAsync(string appCode, string report)
+    {
+        // One report at a time, so the reports of orders in flight never interleave on a stream.
+        await ReportWriting.WaitAsync();
+        try
+        {
+            foreach (var client in ReportClients.Keys)
+            {
+                await client.WriteAsync(Frame(appCode, "        ", "900", Encoding.UTF8.GetBytes(report)));
+            }
+        }
+        finally
+        {
+            ReportWriting.Release();
         }
     }
 

@@ -5,6 +5,7 @@ using PelneNo.Configurations;
 using PelneNo.Helpers;
 using PelneNo.Models.DTO;
 using PelneNo.Models.PO;
+using PelneNo.Models.POJO;
 using StandIns;
 
 namespace PelneNo.Tests;
@@ -92,12 +93,25 @@ public class TradingSignalTests(Service service)
 
         await SendAsync("127.0.0.1", Signal(2, 1, 0));
 
-        var orderLog = Assert.Single(await OrderLogsAsync(client, condition.Id, 1));
+        // FOMS reports the order, then again when the exchange has taken it; both are kept, at
+        // their Taipei report times read as UTC whatever the host's zone.
+        var orderLogs = await OrderLogsAsync(client, condition.Id, 2);
+        Assert.Equal(2, orderLogs.Select(o => o.OrderDatetime).Distinct().Count());
+        var orderLog = orderLogs[0];
         Assert.Equal(("NQ-2612", "S", 3, "888-1234567", "委託成功"),
             (orderLog.Symbol, orderLog.BuySell, orderLog.OrderQty, orderLog.BrokerageAccount, orderLog.Status));
+        Assert.InRange(DateTimeOffset.Parse(orderLog.OrderDatetime), DateTimeOffset.UtcNow.AddMinutes(-1), DateTimeOffset.UtcNow);
         await Service.EventuallyAsync(() => Servers.Pushes.Any(p => p.IdNumber == "A123456789" && p.Title == "委託回報通知" && p.Content.Contains("NQ-2612")));
 
         await client.DeleteAsync($"api/client/tradingConditions/{condition.Id}");
+    }
+
+    [Fact]
+    public void AReportValueThatLooksLikeATagIsReadAsAValue()
+    {
+        var report = OrderExecutionReport.FromMessage("1000\t#\n900 1000 929 931 202612 940 950 942 2 951 委託成功 998 #1@7#")!;
+
+        Assert.Equal(("", "202612", "950", "2"), (report.DealTypeMessage, report.ContractMonth, report.OrderPrice, report.OrderQty));
     }
 
     [Fact]

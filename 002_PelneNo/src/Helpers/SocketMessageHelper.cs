@@ -177,8 +177,8 @@ namespace PelneNo.Helpers
             // 替換當前時間的時分秒
             DateTime modifiedDateTime = new(nowInTaiwan.Year, nowInTaiwan.Month, nowInTaiwan.Day, hour, minute, second, DateTimeKind.Unspecified);
 
-            // 將修改後的時間轉換為台灣時區
-            DateTime modifiedTaiwanDateTime = TimeZoneInfo.ConvertTime(modifiedDateTime, taiwanTimeZone);
+            // 將台灣時間轉換為 UTC
+            DateTime modifiedTaiwanDateTime = TimeZoneInfo.ConvertTimeToUtc(modifiedDateTime, taiwanTimeZone);
 
             // 返回 ISO 8601 格式的字符串
             return modifiedTaiwanDateTime.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:sszzz");

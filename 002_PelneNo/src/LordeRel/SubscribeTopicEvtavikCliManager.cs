@@ -79,17 +79,17 @@ namespace PelneNo.LordeRel
                 return;
             }
 
-            using var scope = _serviceProvider.CreateScope();
-            var unitOfWork = scope.ServiceProvider.GetRequiredService<UnitOfWork>();
-            if (await unitOfWork.OrderLogRepository.AnyAsync(o =>
-               o.OrderDatetime == orderLog.OrderDatetime
-               && o.OrderSerialNumber == orderLog.OrderSerialNumber))
-            {
-                return;
-            }
-
             try
             {
+                using var scope = _serviceProvider.CreateScope();
+                var unitOfWork = scope.ServiceProvider.GetRequiredService<UnitOfWork>();
+                if (await unitOfWork.OrderLogRepository.AnyAsync(o =>
+                   o.OrderDatetime == orderLog.OrderDatetime
+                   && o.OrderSerialNumber == orderLog.OrderSerialNumber))
+                {
+                    return;
+                }
+
                 unitOfWork.OrderLogRepository.Add(orderLog);
                 await unitOfWork.SaveChangesAsync();
 

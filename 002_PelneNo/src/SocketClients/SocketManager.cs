@@ -35,10 +35,15 @@ namespace PelneNo.SocketClients
         /// </summary>
         private readonly ConcurrentDictionary<string, string> _requestIdToTaskId = new ConcurrentDictionary<string, string>();
         /// <summary>
-        /// Filled from the place-order response and emptied by the first order report carrying that
-        /// NetId, so later reports for the same NetId are not matched.
+        /// Filled from the place-order response and kept, so every order report carrying that NetId
+        /// is matched.
         /// </summary>
         private readonly ConcurrentDictionary<string, string> _netIdToTaskId = new ConcurrentDictionary<string, string>();
+        /// <summary>
+        /// 1 while a connect loop runs for that client, so a second call does not start another.
+        /// </summary>
+        private int _placeOrderConnecting;
+        private int _orderReportConnecting;
 
 
         public SocketManager(ILogger<SocketManager> logger
@@ -91,9 +96,10 @@ namespace PelneNo.SocketClients
         private async void ConnectPlaceOrderClient(bool reconnect = false)
         {
             // With an empty or blank address, no client is created and the field stays null.
-            if (!string.IsNullOrWhiteSpace(_ipAddress))//測試機不用連線
+            if (!string.IsNullOrWhiteSpace(_ipAddress) && Interlocked.Exchange(ref _placeOrderConnecting, 1) == 0)//測試機不用連線
             {
                 _placeOrderClient = await ConnectClientAsync(_placeOrderClient, _ipAddress, _placeOrderPort, "placeOrder", reconnect: reconnect);
+                _placeOrderConnecting = 0;
             }
         }
 
@@ -102,9 +108,10 @@ namespace PelneNo.SocketClients
         /// </summary>
         private async void ConnectOrderReportClient(bool reconnect = false)
         {
-            if (!string.IsNullOrWhiteSpace(_ipAddress))//測試機不用連線
+            if (!string.IsNullOrWhiteSpace(_ipAddress) && Interlocked.Exchange(ref _orderReportConnecting, 1) == 0)//測試機不用連線
             {
                 _orderReportClient = await ConnectClientAsync(_orderReportClient, _ipAddress, _orderReportPort, "orderReport", reconnect: reconnect);
+                _orderReportConnecting = 0;
             }
         }
 
@@ -119,14 +126,14 @@ namespace PelneNo.SocketClients
             {
                 if (!IsMaintenanceTime())
                 {
-                    // Only the first pass of a reconnect disposes the old client; later passes
-                    // replace the field without disposing the failed client.
+                    // Every pass disposes the client it replaces: the dropped one, then each one
+                    // that failed to connect.
                     if (reconnect)
                     {
                         _logger.LogInformation("正在重新連線Socket {ClientName}", clientName);
-                        client?.Dispose();
                         reconnect = false;
                     }
+                    client?.Dispose();
                     client = new SimpleTcpClient(ipAddress, port);
                     // Handlers are attached to each new client, so events from both clients reach
                     // the same handlers.
@@ -229,13 +236,13 @@ namespace PelneNo.SocketClients
         /// </summary>
         private async void DataReceivedEvent(object? sender, DataReceivedEventArgs e)
         {
-            // Segments are cut from the whole backing array, not from the Offset and Count of the
-            // received slice.
+            // Segments are cut from the received slice only, its Offset and Count within the
+            // backing array.
             if (e.Data.Array == null)
             {
                 return;
             }
-            var segments = SocketMessageHelper.SplitArray(e.Data.Array ?? (Array.Empty<byte>()));
+            var segments = SocketMessageHelper.SplitArray(e.Data.ToArray());
             foreach (var segment in segments)
             {
                 var (header, responseBody) = SocketMessageHelper.Deserialize(segment);
@@ -254,7 +261,14 @@ namespace PelneNo.SocketClients
                 //委託回報Response
                 else if (responseBody is OrderReportSocketResponseBody orderReportResponseBody)
                 {
-                    await HandleOrderReportResponseAsync(orderReportResponseBody);
+                    try
+                    {
+                        await HandleOrderReportResponseAsync(orderReportResponseBody);
+                    }
+                    catch (Exception ex)
+                    {
+                        _logger.LogError(ex, "處理海期委託回報遇到錯誤 {NetId}", orderReportResponseBody.NetId);
+                    }
                 }
             }
         }
@@ -276,7 +290,7 @@ namespace PelneNo.SocketClients
         /// </summary>
         private async Task HandleOrderReportResponseAsync(OrderReportSocketResponseBody response)
         {
-            if (_netIdToTaskId.TryRemove(response.NetId, out var taskId) && !string.IsNullOrWhiteSpace(taskId))
+            if (_netIdToTaskId.TryGetValue(response.NetId, out var taskId) && !string.IsNullOrWhiteSpace(taskId))
             {
                 // The task id format is "<tradingConditionId>@<responseId>", with any '#' removed;
                 // for example "12@345" gives condition 12 and response 345. int.Parse and
@@ -342,9 +356,9 @@ namespace PelneNo.SocketClients
                         await notifyService.SendOrderNotificationAsync(orderLog, client);
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
-                    return;//相同OrderType與DealType的OrderLog一次只會新增1筆記錄，新增失敗代表Key重複
+                    _logger.LogWarning(ex, "處理海期委託回報失敗 {NetId} {OrderNumber}", orderLog.OrderSerialNumber, orderLog.OrderNumber);
                 }
             }
         }

@@ -111,12 +111,13 @@ public sealed partial record OrderExecutionReport
 
     /// <summary>
     /// Each key is a standalone three-digit number starting with 9. Its value is at most one
-    /// whitespace-free token that is not itself a key, and it must be followed by the next key or
-    /// the end of the text. A value containing inner spaces therefore fails the lookahead, and that
-    /// key is dropped from the result entirely. A key followed directly by another key yields an
-    /// empty value.
+    /// whitespace-free token, and it must be followed by the next key or the end of the text. A
+    /// value containing inner spaces therefore fails the lookahead, and that key is dropped from
+    /// the result entirely. A token that looks like a key is the value when a key or the end
+    /// follows it, so a price of 950 stays a value; otherwise a key followed directly by another
+    /// key yields an empty value.
     /// </summary>
-    [GeneratedRegex(@"\b(9\d{2})\b\s+((?!\b9\d{2}\b(?:\s|$))\S+)?(?=\s+9\d{2}\b(?:\s|$)|$|\s+$)")]
+    [GeneratedRegex(@"\b(9\d{2})\b\s+((?!\b9\d{2}\s+(?!9\d{2}(?:\s|$))\S)\S+)?(?=\s+9\d{2}\b(?:\s|$)|$|\s+$)")]
     private static partial Regex ReportKeyValueMatchRegex();
 
     /// <summary>
