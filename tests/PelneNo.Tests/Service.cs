@@ -61,15 +61,24 @@ public sealed class Service : WebApplicationFactory<Program>
 
     public Service() : this("main") { }
 
-    internal Service(string folder)
+    /// <param name="settings">Settings of this host alone, from the environment while it starts.</param>
+    internal Service(string folder, params (string Key, string Value)[] settings)
     {
         Folder = Path.Combine(Root, folder);
         Directory.CreateDirectory(Folder);
         Environment.SetEnvironmentVariable("DatabaseProvider", "Sqlite");
         Environment.SetEnvironmentVariable("ConnectionStrings__OrderPlacement", $"Data Source={Folder}/orderPlacement.db");
         Environment.SetEnvironmentVariable("ConnectionStrings__ECommerce", $"Data Source={Root}/eCommerce.db");
+        foreach (var (key, value) in settings)
+        {
+            Environment.SetEnvironmentVariable(key, value);
+        }
         _ = StandIns.Value;
         _ = Services;
+        foreach (var (key, _) in settings)
+        {
+            Environment.SetEnvironmentVariable(key, null);
+        }
     }
 
     public string Folder { get; }

@@ -1,3 +1,4 @@
+using System.Data.Common;
 using System.Net;
 using System.Net.Http.Json;
 using Microsoft.AspNetCore.Mvc;
@@ -107,5 +108,29 @@ public class StrategyCenterTests(Service service)
         Assert.True(await service.IsValidAsync(subscribed));
         Assert.Contains(Servers.Pushes, p => p.IdNumber == "A123456789" && p.Title == "策略訂閱到期通知" && p.Content.Contains("小台當沖"));
         await service.InDatabaseAsync(database => database.TradingCondition.Where(c => c.Id == subscribed).ExecuteUpdateAsync(c => c.SetProperty(t => t.Valid, false)));
+    }
+
+    [Fact]
+    public async Task WithTheShopDatabaseOrTheStrategyCenterDownTheJobsFailAndChangeNothing()
+    {
+        var down = new Service("outage", ("ConnectionStrings__ECommerce", $"Data Source={service.Folder}/none.db"),
+            ("StrategyCenter__Url", "http://127.0.0.1:9/"), ("StrategyCenter__FallBackUrl", "http://127.0.0.1:9/"));
+        service.RestoreSettings();
+        var condition = await down.ActivateInDatabaseAsync("A123456789", 1, DateTimeWrapper.Now);
+        await down.ContractListsLoadedAsync();
+
+        await Assert.ThrowsAnyAsync<DbException>(down.RunAsync<CheckSubscriptionValidityJob>);
+        Assert.True(await down.IsValidAsync(condition));
+
+        var clock = DateTimeWrapper.UtcNow;
+        DateTimeWrapper.UtcNow = () => new DateTime(2026, 12, 16, 6, 5, 0, DateTimeKind.Utc);
+        try
+        {
+            await Assert.ThrowsAsync<HttpRequestException>(down.RunAsync<ScheduleSettlementRuleJob>);
+        }
+        finally
+        {
+            DateTimeWrapper.UtcNow = clock;
+        }
     }
 }

@@ -47,7 +47,8 @@ namespace PelneNo.Repositories
             }
             catch
             {
-                return new List<StrategySubscription>();
+                // The error reaches the caller; an empty list would read as no subscriptions.
+                throw;
             }
         }
 
@@ -76,7 +77,8 @@ namespace PelneNo.Repositories
             }
             catch
             {
-                return new List<StrategySubscription>();
+                // The error reaches the caller; an empty list would read as no subscriptions.
+                throw;
             }
         }
 
@@ -107,7 +109,8 @@ namespace PelneNo.Repositories
             }
             catch
             {
-                return new List<StrategySubscription>();
+                // The error reaches the caller; an empty list would read as no subscriptions.
+                throw;
             }
         }
 
@@ -142,7 +145,8 @@ namespace PelneNo.Repositories
             }
             catch
             {
-                return new List<ValidSubscriptionCount>();
+                // The error reaches the caller; an empty list would read as no subscriptions.
+                throw;
             }
         }
 

@@ -110,15 +110,20 @@ public class StrategyCenterService
 
         try
         {
-            // The response status is not checked, so the success log is written for any completed
-            // request.
-            await httpClient.PostAsync(url, content);
+            // An error status throws like a failed request, so the success log is written only for
+            // an accepted rule.
+            var response = await httpClient.PostAsync(url, content);
+            response.EnsureSuccessStatusCode();
             _logger.LogInformation("新增結算排程成功 {SymbolRoot} {ContractMonth} {SettlementPrice}", symbolRoot,
                 contractMonth, 
                 settlementPrice);
         }
-        catch
+        catch (Exception ex)
         {
+            // The caller sees the failure, so the rule is tried again on a later run.
+            _logger.LogError("新增結算排程失敗 {SymbolRoot} {ContractMonth} {SettlementPrice} {Error}", symbolRoot,
+                contractMonth, settlementPrice, ex.Message);
+            throw;
         }
     }
 
@@ -147,8 +152,9 @@ public class StrategyCenterService
                 return strategies;
             }
         }
-        catch (Exception)
+        catch (Exception ex)
         {
+            _logger.LogError("查詢策略失敗 {ClientName} {Url} {Error}", clientName, url, ex.Message);
         }
 
         return null;
