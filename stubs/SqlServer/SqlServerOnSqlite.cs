@@ -70,6 +70,19 @@ public sealed class SqlServerOnSqliteMigrationsSqlGenerator(
         base.Generate(operation, model, builder, terminate);
     }
 
+    /// <summary>
+    /// SQLite keeps text of any length whatever a column's declared length, so a migration that only
+    /// changes a text column's length, with no target model to rebuild the table from, has nothing to do.
+    /// </summary>
+    protected override void Generate(AlterColumnOperation operation, IModel? model, MigrationCommandListBuilder builder)
+    {
+        if (operation.ClrType != typeof(string) || operation.OldColumn.ClrType != typeof(string)
+            || operation.IsNullable != operation.OldColumn.IsNullable)
+        {
+            base.Generate(operation, model, builder);
+        }
+    }
+
     protected override void ColumnDefinition(string? schema, string table, string name, ColumnOperation operation, IModel? model, MigrationCommandListBuilder builder)
     {
         ToSqliteColumn(operation);

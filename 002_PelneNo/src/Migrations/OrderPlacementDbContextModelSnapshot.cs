@@ -471,8 +471,8 @@ namespace PelneNo.Migrations
 
                     b.Property<string>("IpAddress")
                         .IsRequired()
-                        .HasMaxLength(15)
-                        .HasColumnType("nvarchar(15)")
+                        .HasMaxLength(45)
+                        .HasColumnType("nvarchar(45)")
                         .HasColumnName("ipAddress");
 
                     // A plain int with no range rule in the schema, so zero or negative values are

@@ -38,7 +38,12 @@ public sealed class InstrumentService
         _unitOfWork.InstrumentRepository.Add(instrument);
         var saveResult = await _unitOfWork.SaveChangesAsync();
         // A false save result is reported as InsertFailed rather than thrown.
-        if (saveResult) return _mapper.Map<GetInstrumentDto>(instrument).ToResult();
+        if (saveResult)
+        {
+            var response = _mapper.Map<GetInstrumentDto>(instrument);
+            response.DisplayName = _contractInfoService.GetSymbolRootDisplayName(instrument.SymbolRoot);
+            return response.ToResult();
+        }
         return DomainErrors.InsertFailed().ToResult<GetInstrumentDto>();
     }
 

@@ -50,9 +50,11 @@ public sealed class TradingConditionService
                 t.StrategyId == tradingConditionDto.StrategyId && t.IDNumber == tradingConditionDto.IDNumber
                                                                && t.Valid == true);
 
-        // The transaction is left open on this early return.
         if (tradingCondition is not null)
+        {
+            await _unitOfWork.RollBackTransactionAsync();
             return DomainErrors.TradingConditionAlreadyExists().ToResult<GetTradingConditionDto>();
+        }
 
         // BrokerageAccount must contain a hyphen; "branch-account" splits into BranchCode and
         // AccountNumber.

@@ -31,7 +31,7 @@ namespace PelneNo.Models.Database.Configurations
                     new Microsoft.EntityFrameworkCore.ChangeTracking.ValueComparer<List<string>>(
                         (obj, otherObj) => obj.SequenceEqual(otherObj),
                         obj => obj.GetHashCode(),
-                        obj => obj
+                        obj => obj.ToList()
                     )
                 );
         }

@@ -41,7 +41,7 @@ internal sealed class TradingConditionConfiguration : IEntityTypeConfiguration<T
         builder
             .Property(c => c.IpAddress)
             .HasColumnName("ipAddress")
-            .HasMaxLength(15)
+            .HasMaxLength(45)
             .IsRequired();
 
         builder
