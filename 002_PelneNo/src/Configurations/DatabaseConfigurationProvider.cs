@@ -53,9 +53,9 @@ public class DatabaseConfigurationProvider : ConfigurationProvider
                 Data[appSetting.Key] = appSetting.Value;
             }
         }
-        catch
+        catch (Exception ex)
         {
-            Console.WriteLine("appSetting table doesn't exist yet. Database migration will create it. Please restart application. ");
+            Console.WriteLine($"appSetting table can't be read ({ex.Message}). If it doesn't exist yet, database migration will create it. Please restart application. ");
         }
     }
 }

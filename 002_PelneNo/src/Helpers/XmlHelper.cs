@@ -1,4 +1,5 @@
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Xml;
 using System.Xml.Serialization;
 
@@ -46,7 +47,7 @@ namespace PelneNo.Helpers
             {
                 XmlSerializer xmlSerializer = new XmlSerializer(typeof(T));
                 // 確保XML根節點為小寫的 <root>
-                xml = xml.Replace("Root", "root");
+                xml = Regex.Replace(xml, @"<(/?)Root\b", "<$1root");
 
                 using (var stringReader = new StringReader(xml))
                 {
