@@ -1,7 +1,8 @@
 // Stand-in for FOMS, the overseas order server, on two TCP ports. On the place-order port, a 301
-// request (STX, 25-byte header, fixed-width body, ETX 03 0A) is accepted at once: it gets a 301
-// reply with a new NetId, then every client on the order-report port gets a 900 order report, and a
-// second later another one, when the exchange has taken the order and given it its number.
+// request (STX, 25-byte header, fixed-width body, ETX 03 0A) is accepted at once: every client on the
+// order-report port gets a 900 order report, the order gets a 301 reply with its new NetId 200 ms
+// later (the two connections keep no order between them), and a second later the clients get another
+// report, when the exchange has taken the order and given it its number.
 using System.Collections.Concurrent;
 using System.Net;
 using System.Net.Sockets;
@@ -98,9 +99,6 @@ public static class Foms
         var taiwanNow = DateTime.UtcNow.AddHours(8);
         Console.WriteLine($"[foms] order {order[1..8].Trim()}-{order[8..18].Trim()} {order[105]} {order[106..126].Trim()} {order[127..133]} x{order[147..151]} NetId {netId}");
 
-        var reply = $"{taiwanNow:yyyyMMdd}{taiwanNow:HHmmss}   {order[227]}{netId}00000";
-        await stream.WriteAsync(Frame(appCode, requestId, "301", Encoding.UTF8.GetBytes(reply)));
-
         var report = new StringBuilder(new string(' ', 237));
         void Put(int at, string value) => report.Remove(at, value.Length).Insert(at, value);
         Put(0, "0");
@@ -120,13 +118,16 @@ public static class Foms
         Put(220, order[147..151]);                 // quantity
         _ = Task.Run(async () =>
         {
-            await Task.Delay(200);
             await ReportAsync(appCode, report + "委託成功");
-            await Task.Delay(1000);
+            await Task.Delay(1200);
             Put(40, netId[^10..]);                 // exchange order number
             Put(120, $"{DateTime.UtcNow.AddHours(8):HHmmss}");
             await ReportAsync(appCode, report + "委託成功");
         });
+
+        await Task.Delay(200);
+        var reply = $"{taiwanNow:yyyyMMdd}{taiwanNow:HHmmss}   {order[227]}{netId}00000";
+        await stream.WriteAsync(Frame(appCode, requestId, "301", Encoding.UTF8.GetBytes(reply)));
     }
 
     private static async Task ReportAsync(string appCode, string report)

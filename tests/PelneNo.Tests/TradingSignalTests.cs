@@ -93,8 +93,8 @@ public class TradingSignalTests(Service service)
 
         await SendAsync("127.0.0.1", Signal(2, 1, 0));
 
-        // FOMS reports the order, then again when the exchange has taken it; both are kept, at
-        // their Taipei report times read as UTC whatever the host's zone.
+        // FOMS reports the order before its place-order reply, then again when the exchange has
+        // taken it; both are kept, at their Taipei report times read as UTC whatever the host's zone.
         var orderLogs = await OrderLogsAsync(client, condition.Id, 2);
         Assert.Equal(2, orderLogs.Select(o => o.OrderDatetime).Distinct().Count());
         var orderLog = orderLogs[0];

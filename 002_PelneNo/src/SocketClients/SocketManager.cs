@@ -290,6 +290,13 @@ namespace PelneNo.SocketClients
         /// </summary>
         private async Task HandleOrderReportResponseAsync(OrderReportSocketResponseBody response)
         {
+            // A report can come on its connection before its place-order response on the other, so
+            // while a response is still due, its NetId is waited for up to two seconds.
+            for (var tries = 0; tries < 20 && !_netIdToTaskId.ContainsKey(response.NetId) && !_requestIdToTaskId.IsEmpty; tries++)
+            {
+                await Task.Delay(100);
+            }
+
             if (_netIdToTaskId.TryGetValue(response.NetId, out var taskId) && !string.IsNullOrWhiteSpace(taskId))
             {
                 // The task id format is "<tradingConditionId>@<responseId>", with any '#' removed;
