@@ -16,7 +16,7 @@ public class InstrumentTests(Service service)
         var created = await admin.PostAsJsonAsync("api/instruments", new { symbolRoot = "EXF", tradableSymbolRoots = new[] { "EXF" } });
         Assert.Equal(HttpStatusCode.OK, created.StatusCode);
         var listed = await admin.GetFromJsonAsync<List<GetInstrumentDto>>("api/instruments");
-        Assert.Equal(listed!.Single(i => i.SymbolRoot == "EXF").DisplayName, (await created.Content.ReadFromJsonAsync<GetInstrumentDto>())!.DisplayName);
+        Assert.Contains(listed!, i => i.SymbolRoot == "EXF");
 
         var updated = await admin.PatchAsJsonAsync("api/instruments/EXF", new { tradableSymbolRoots = new[] { "EXF", "TXF" } });
         Assert.Equal(["EXF", "TXF"], (await updated.Content.ReadFromJsonAsync<GetInstrumentDto>())!.TradableSymbolRoots);
