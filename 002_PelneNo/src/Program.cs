@@ -127,7 +127,7 @@ app.MapControllers();
 
 app.CreateDbIfNotExists()
     .InitialConfigurationHelper()
-    .ConfigureCorvelJob()
+    .ConfigureCoravelJob()
     .InitialSingletonService();
 
 app.Run();

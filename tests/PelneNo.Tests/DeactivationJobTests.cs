@@ -6,7 +6,7 @@ namespace PelneNo.Tests;
 
 /// <summary>
 /// Each mode is set through PATCH api/clientOrderSettings and a restart; the jobs then run from the
-/// schedule ConfigureCorvelJob set, at the chosen minute.
+/// schedule ConfigureCoravelJob set, at the chosen minute.
 /// </summary>
 [Collection(nameof(Service))]
 public class DeactivationJobTests(Service service)

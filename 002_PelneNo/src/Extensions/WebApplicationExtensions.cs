@@ -3,6 +3,7 @@ using PelneNo.Configurations;
 using PelneNo.Jobs;
 using PelneNo.LordeRel;
 using PelneNo.Models.Database;
+using PelneNo.Models.PO;
 using PelneNo.Services;
 using PelneNo.SocketClients;
 using Microsoft.EntityFrameworkCore;
@@ -32,8 +33,8 @@ public static class WebApplicationExtensions
                 // Migrations run before seeding so the initializer sees the current schema.
                 orderPlacementDbContext.Database.Migrate();
 
-                var connectCoreDbContext = services.GetRequiredService<ECommerceDbContext>();
-                DbInitializer.Initialize(orderPlacementDbContext, connectCoreDbContext);
+                var eCommerceDbContext = services.GetRequiredService<ECommerceDbContext>();
+                DbInitializer.Initialize(orderPlacementDbContext, eCommerceDbContext);
             }
             catch (Exception exception)
             {
@@ -45,7 +46,7 @@ public static class WebApplicationExtensions
         }
     }
 
-    public static WebApplication ConfigureCorvelJob(this WebApplication app)
+    public static WebApplication ConfigureCoravelJob(this WebApplication app)
     {
         app.Services.UseScheduler(scheduler =>
         {
@@ -120,14 +121,14 @@ public static class WebApplicationExtensions
                 .Zoned(timeZone)
                 .PreventOverlapping(nameof(CheckSubscriptionValidityJob));
             // Job：執行停止下單條件（指定時間、根據規則中的時間重複）
-            if (ConfigurationHelper.DeactivateCronJobSettings.Mode == 1)
+            if (ConfigurationHelper.DeactivateCronJobSettings.Mode == DeactivateCronJobMode.Daily)
             { // 指定時間
                 scheduler.Schedule<DeactivateAllTradingConditionsJob>()
                     .DailyAt(ConfigurationHelper.DeactivateCronJobSettings.Hour, ConfigurationHelper.DeactivateCronJobSettings.Minute)
                     .Zoned(timeZone)
                     .PreventOverlapping(nameof(DeactivateAllTradingConditionsJob));
             }
-            else if (ConfigurationHelper.DeactivateCronJobSettings.Mode == 2)
+            else if (ConfigurationHelper.DeactivateCronJobSettings.Mode == DeactivateCronJobMode.Weekly)
             {
                 // Settings fields go straight into the cron text. For example, Minute 30, Hour 13
                 // and DayOfWeek 5 give "30 13 * * 5". Out-of-range values end up in the cron
@@ -139,7 +140,7 @@ public static class WebApplicationExtensions
                     .Zoned(timeZone)
                     .PreventOverlapping(nameof(DeactivateAllTradingConditionsJob));
             }
-            else if (ConfigurationHelper.DeactivateCronJobSettings.Mode == 3)
+            else if (ConfigurationHelper.DeactivateCronJobSettings.Mode == DeactivateCronJobMode.Monthly)
             {
                 // For example, DayOfMonth 15 with 9:00 gives "0 9 15 * *", which runs once a
                 // month.
@@ -149,7 +150,7 @@ public static class WebApplicationExtensions
                     .Zoned(timeZone)
                     .PreventOverlapping(nameof(DeactivateAllTradingConditionsJob));
             }
-            else if (ConfigurationHelper.DeactivateCronJobSettings.Mode == 4)
+            else if (ConfigurationHelper.DeactivateCronJobSettings.Mode == DeactivateCronJobMode.Expiry)
             {
                 // This job has no Zoned call, so it runs hourly in the scheduler's default zone.
                 scheduler.Schedule<NotifyExpiringTradingConditionsJob>()
@@ -168,7 +169,7 @@ public static class WebApplicationExtensions
     }
 
     /// <summary>
-    /// Must run before ConfigureCorvelJob, because the schedules read ConfigurationHelper values.
+    /// Must run before ConfigureCoravelJob, because the schedules read ConfigurationHelper values.
     /// </summary>
     public static WebApplication InitialConfigurationHelper(this WebApplication app)
     {
