@@ -13,13 +13,13 @@ public class AdminController : Endpoint
     /// <summary>
     /// Every action requires the admin policy unless it is marked AllowAnonymous.
     /// </summary>
-    private Microsoft.Extensions.Logging.ILogger<AdminController> _logger;
+    private ILogger<AdminController> _logger;
     private AdminService _adminService;
     private AppSettingService _appSettingService;
     private HealthCheckService _healthCheckService;
 
     public AdminController(
-        Microsoft.Extensions.Logging.ILogger<AdminController> _logger,
+        ILogger<AdminController> _logger,
         AdminService _adminService,
         AppSettingService _appSettingService,
         HealthCheckService _healthCheckService

@@ -145,7 +145,7 @@ public sealed partial record OrderExecutionReport
             Regex regex = ReportKeyValueMatchRegex();
             MatchCollection matches = regex.Matches(responseValues);
             Dictionary<string, string> tagDict = [];
-            foreach(Match match in matches.Cast<Match>())
+            foreach(Match match in matches)
             {
                 string key = match.Groups[1].Value.Trim();
                 string value = match.Groups[2].Value.Trim();
@@ -218,7 +218,7 @@ public sealed partial record OrderExecutionReport
         {
             // Any exception during parsing is logged with the raw message and turned into null, so
             // callers only need to handle null.
-            Log.ForContext<OrderExecutionReport>().Error($"Failed to parse OrderExecutionReport from message: {{Message}}", message);
+            Log.ForContext<OrderExecutionReport>().Error("Failed to parse OrderExecutionReport from message: {Message}", message);
             return null;
         }
     }
@@ -287,7 +287,7 @@ public sealed partial record OrderExecutionReport
         {
             // The report instance itself is attached to the log entry so the failing field values
             // can be inspected.
-            Log.ForContext<OrderExecutionReport>().Error($"Failed to convert OrderExecutionReport to OrderLog: {{Report}}", this);
+            Log.ForContext<OrderExecutionReport>().Error("Failed to convert OrderExecutionReport to OrderLog: {Report}", this);
             return null;
         }
     }
@@ -356,7 +356,7 @@ public sealed partial record OrderExecutionReport
         {
             // Any exception while converting is logged with the report instance and turned into
             // null, so callers only need to handle null.
-            Log.ForContext<OrderExecutionReport>().Error($"Failed to convert OrderExecutionReport to ExecutionLog: {{Report}}", this);
+            Log.ForContext<OrderExecutionReport>().Error("Failed to convert OrderExecutionReport to ExecutionLog: {Report}", this);
             return null;
         }
     }

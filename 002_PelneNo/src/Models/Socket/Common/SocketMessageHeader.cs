@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using System.Text.Json;
+using static PelneNo.Helpers.SocketMessageHelper;
 
 namespace PelneNo.Models.Socket.Common;
 
@@ -66,11 +67,11 @@ public record SocketMessageHeader(
         var bodyLengthBytes = bytes[20..];
 
         return new SocketMessageHeader(
-            PelneNo.Helpers.SocketMessageHelper.ConvertBytesToUtf8String(appCodeBytes),
-            PelneNo.Helpers.SocketMessageHelper.ConvertBytesToUtf8String(requestIdBytes),
-            PelneNo.Helpers.SocketMessageHelper.ConvertBytesToUtf8String(taskNameBytes),
-            PelneNo.Helpers.SocketMessageHelper.ConvertBytesToUtf8String(responseCodeBytes),
-            PelneNo.Helpers.SocketMessageHelper.ConvertBytesToUtf8String(bodyLengthBytes)
+            ConvertBytesToUtf8String(appCodeBytes),
+            ConvertBytesToUtf8String(requestIdBytes),
+            ConvertBytesToUtf8String(taskNameBytes),
+            ConvertBytesToUtf8String(responseCodeBytes),
+            ConvertBytesToUtf8String(bodyLengthBytes)
         );
     }
 

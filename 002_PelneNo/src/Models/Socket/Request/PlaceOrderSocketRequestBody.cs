@@ -65,9 +65,9 @@ public class PlaceOrderSocketRequestBody : BaseSocketRequestBody
     /// </summary>
     private static readonly PaddingString OriginalOrderPlatform = new("", 3, ' ');
 
-    // / <summary>
-    // / 此欄位用於不同系統使用，如公司內部的CT、企金、富邦之BNF-DB、TWS，帶空白時系統將以下單條碼來代表報單系統代號
-    // / </summary>
+    /// <summary>
+    /// 此欄位用於不同系統使用，如公司內部的CT、企金、富邦之BNF-DB、TWS，帶空白時系統將以下單條碼來代表報單系統代號
+    /// </summary>
     private static readonly string SystemType = " ";
 
     /// <summary>
