@@ -25,7 +25,7 @@ public class IpAddressFilterAttribute(string safelist, ILogger logger) : ActionF
         // parse throws on every request.
         var ipRanges = _safelist.Split(';');
 
-        bool allowed = true;
+        bool forbidden = true;
 
         // On dual-stack sockets, IPv4 clients show up as ::ffff:a.b.c.d. Mapping them back to IPv4
         // lets them match IPv4 ranges.
@@ -40,12 +40,12 @@ public class IpAddressFilterAttribute(string safelist, ILogger logger) : ActionF
 
             if (range.Contains(ip))
             {
-                allowed = false;
+                forbidden = false;
                 break;
             }
         }
 
-        if (allowed)
+        if (forbidden)
         {
             _logger.LogWarning("Forbidden Request from IP: {RemoteIp}", ip);
             context.Result = new StatusCodeResult(403);

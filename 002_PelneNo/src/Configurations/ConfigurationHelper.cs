@@ -25,7 +25,7 @@ public static class ConfigurationHelper
 
     public static bool IsDaylightSaving { get; private set; }
 
-    public static void Initialize(IConfiguration configuration, ILogger _logger)
+    public static void Initialize(IConfiguration configuration, ILogger logger)
     {
         Config = configuration;
 
@@ -57,7 +57,7 @@ public static class ConfigurationHelper
         // A missing key reads as false.
         IsDaylightSaving = configuration.GetValue<bool>("IsDaylightSaving");
 
-        _logger.LogInformation("{Message}", GenerateLogMessage());
+        logger.LogInformation("{Message}", GenerateLogMessage());
     }
 
     private static string GenerateLogMessage()

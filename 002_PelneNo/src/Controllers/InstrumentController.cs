@@ -62,11 +62,11 @@ public class InstrumentController : Endpoint
     [HttpGet("{symbolRoot}/info")]
     public ActionResult<Models.POJO.ContractInfo> GetContractInfoBySymbolRoot(string symbolRoot)
     {
-        Models.POJO.ContractInfo? importPriceInfo = _contractInfoService.GetContractInfoBySymbolRoot(symbolRoot);
+        Models.POJO.ContractInfo? contractInfo = _contractInfoService.GetContractInfoBySymbolRoot(symbolRoot);
         // A null from the service becomes a not-found error naming the requested symbol.
-        if (importPriceInfo == null)
+        if (contractInfo == null)
             return HandleFailure(DomainErrors.NotFoundContractInfo(symbolRoot));
-        return Ok(importPriceInfo);
+        return Ok(contractInfo);
     }
     
 }

@@ -16,7 +16,7 @@ namespace PelneNo.Controllers;
 [ApiController]
 [Route("api/client/tradingConditions")]
 [Authorize(Policy = "RequireClientRole")]
-public class TradingConditionController(TradingConditionService _tradingCondititonService, ILogger<TradingConditionController> _logger) : Endpoint
+public class TradingConditionController(TradingConditionService _tradingConditionService, ILogger<TradingConditionController> _logger) : Endpoint
 {
     [HttpPost]
     public async Task<ActionResult<GetTradingConditionDto>> CreateTradingConditionAsync([FromBody] CreateTradingConditionDto tradingConditionDto)
@@ -33,7 +33,7 @@ public class TradingConditionController(TradingConditionService _tradingConditit
         // The ID number from the token overwrites anything the client sent, so a condition is
         // always created under the signed-in identity.
         tradingConditionDto.IDNumber = User.GetIdNumber();
-        var result = await _tradingCondititonService.CreateAsync(tradingConditionDto);
+        var result = await _tradingConditionService.CreateAsync(tradingConditionDto);
 
         if (result.IsFailure)
         {
@@ -56,7 +56,7 @@ public class TradingConditionController(TradingConditionService _tradingConditit
 
         // The caller's ID number goes to the service alongside the condition ID. The service gets
         // enough to refuse a condition the caller does not own.
-        var result = await _tradingCondititonService.DeactivateAsync(conditionId, idNumber);
+        var result = await _tradingConditionService.DeactivateAsync(conditionId, idNumber);
         if (result.IsFailure)
         {
             _logger.LogWarning("{IdNumber}({ClientIp})停用條件單ID{Id}失敗 {Reason}", idNumber, User.GetIpAddress(), conditionId, result.Error.Message);
@@ -77,7 +77,7 @@ public class TradingConditionController(TradingConditionService _tradingConditit
         // only list their own conditions.
         query.IdNumber = idnumber;
 
-        var result = await _tradingCondititonService.ListTradingConditionsByIdNumber(query);
+        var result = await _tradingConditionService.ListTradingConditionsByIdNumber(query);
 
         return Ok(result);
     }

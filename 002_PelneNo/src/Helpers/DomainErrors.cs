@@ -52,7 +52,7 @@ public static class DomainErrors
     public static Error SsoLoginFailed(string message) =>
         new("Sso.LoginFailed", message, ErrorType.Unauthorized);
 
-    public static Error TradingConditionAlreadyDeactived() =>
+    public static Error TradingConditionAlreadyDeactivated() =>
         new("TradingCondition.AlreadyDeactivated", "交易條件已停用", ErrorType.Conflict);
 
     public static Error TradingConditionAlreadyExists() =>

@@ -178,10 +178,10 @@ namespace PelneNo.Helpers
             DateTime modifiedDateTime = new(nowInTaiwan.Year, nowInTaiwan.Month, nowInTaiwan.Day, hour, minute, second, DateTimeKind.Unspecified);
 
             // 將台灣時間轉換為 UTC
-            DateTime modifiedTaiwanDateTime = TimeZoneInfo.ConvertTimeToUtc(modifiedDateTime, taiwanTimeZone);
+            DateTime modifiedUtcDateTime = TimeZoneInfo.ConvertTimeToUtc(modifiedDateTime, taiwanTimeZone);
 
             // 返回 ISO 8601 格式的字符串
-            return modifiedTaiwanDateTime.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:sszzz");
+            return modifiedUtcDateTime.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:sszzz");
         }
 
         /// <summary>
@@ -251,9 +251,7 @@ namespace PelneNo.Helpers
 
         private static bool IsStartOfText(byte b)
         {
-            byte startOfText = STX;
-
-            return startOfText.Equals(b);
+            return STX.Equals(b);
         }
 
         private static bool IsEndOfText(byte[] bytes)

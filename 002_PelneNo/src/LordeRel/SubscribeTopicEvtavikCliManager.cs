@@ -61,7 +61,7 @@ namespace PelneNo.LordeRel
                 var orderLog = report.ToOrderLog();
                 await HandleOrderLog(orderLog);
             }
-            else if (report.ResponseType == "execution")
+            else if (report.ResponseType == OrderExecutionReport.EXECUTION)
             {
                 var executionLog = report.ToExecutionLog();
                 await HandleExecutionLog(executionLog);
@@ -130,26 +130,26 @@ namespace PelneNo.LordeRel
                 var unitOfWork = scope.ServiceProvider.GetRequiredService<UnitOfWork>();
 
 
-                var orderLogTarget = await unitOfWork.ExecutionLogRepository.Reads()
+                var executionLogTarget = await unitOfWork.ExecutionLogRepository.Reads()
                     .Where(o =>
                         o.OrderSerialNumber == executionLog.OrderSerialNumber
                         && o.OrderNumber == executionLog.OrderNumber
                         && o.TradeDate == executionLog.TradeDate
                         )
                     .FirstOrDefaultAsync();
-                if (orderLogTarget is not null)
+                if (executionLogTarget is not null)
                 {
-                    orderLogTarget.ExecutionDatetime = executionLog.ExecutionDatetime;
-                    orderLogTarget.AvgDealtPrice = executionLog.AvgDealtPrice;
-                    orderLogTarget.DealtQty = executionLog.DealtQty;
-                    orderLogTarget.UnDealtQty = executionLog.UnDealtQty;
-                    orderLogTarget.KillQty = executionLog.KillQty;
-                    orderLogTarget.Status = executionLog.Status;
-                    orderLogTarget.ErrorCode = executionLog.ErrorCode;
-                    orderLogTarget.ErrorMessage = executionLog.ErrorMessage;
-                    orderLogTarget.RecordDatetime = executionLog.RecordDatetime;
+                    executionLogTarget.ExecutionDatetime = executionLog.ExecutionDatetime;
+                    executionLogTarget.AvgDealtPrice = executionLog.AvgDealtPrice;
+                    executionLogTarget.DealtQty = executionLog.DealtQty;
+                    executionLogTarget.UnDealtQty = executionLog.UnDealtQty;
+                    executionLogTarget.KillQty = executionLog.KillQty;
+                    executionLogTarget.Status = executionLog.Status;
+                    executionLogTarget.ErrorCode = executionLog.ErrorCode;
+                    executionLogTarget.ErrorMessage = executionLog.ErrorMessage;
+                    executionLogTarget.RecordDatetime = executionLog.RecordDatetime;
 
-                    unitOfWork.ExecutionLogRepository.Update(orderLogTarget);
+                    unitOfWork.ExecutionLogRepository.Update(executionLogTarget);
                     await unitOfWork.SaveChangesAsync();
 
                     return;

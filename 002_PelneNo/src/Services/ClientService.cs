@@ -6,7 +6,7 @@ using MapsterMapper;
 namespace PelneNo.Services
 {
     /// <summary>
-    /// AI閱讀：負責用戶資料、策略訂閱列表
+    /// 負責用戶資料、策略訂閱列表
     /// </summary>
     public sealed class ClientService
     {
@@ -32,7 +32,7 @@ namespace PelneNo.Services
         }
 
         /// <summary>
-        /// AI閱讀：修改用戶資料
+        /// 修改用戶資料
         /// </summary>
         public async Task<GetClientDto?> UpdateAsync(string idNumber, UpdateClientDto updateClientDto)
         {
@@ -87,7 +87,7 @@ namespace PelneNo.Services
         }
 
         /// <summary>
-        /// AI閱讀：查詢用戶策略訂閱列表
+        /// 查詢用戶策略訂閱列表
         /// </summary>
         public async Task<List<GetStrategyWithPositionChangeDto>> ListStrategiesAsync(string idNumber)
         {
@@ -102,7 +102,7 @@ namespace PelneNo.Services
         }
 
         /// <summary>
-        /// AI閱讀：查詢用戶條件設定列表
+        /// 查詢用戶條件設定列表
         /// </summary>
         public async Task<List<GetConditionSettingDto>> ListConditionSettingsAsync(string idNumber)
         {
@@ -131,7 +131,7 @@ namespace PelneNo.Services
                 var tradingCondition = tradingConditions.FirstOrDefault(c => c.StrategyId == strategy.Strategy.Id);
                 // 比較靠近現在時間的訂閱
                 var subscription = subscriptions.FirstOrDefault(s => s.StrategyId == strategy.Strategy.Id);
-                var geteConditionSettingDto = new GetConditionSettingDto
+                var getConditionSettingDto = new GetConditionSettingDto
                 {
                     Strategy = strategy.Strategy,
                     PositionChange = strategy.PositionChange,
@@ -144,7 +144,7 @@ namespace PelneNo.Services
                     TradableSymbolRoots = _contractInfoService.GetContractInfosBySymbolRoots(strategy.Strategy.TradingSymbolRoots)
                 };
 
-                getConditionSettingDtos.Add(geteConditionSettingDto);
+                getConditionSettingDtos.Add(getConditionSettingDto);
             }
 
             return getConditionSettingDtos;

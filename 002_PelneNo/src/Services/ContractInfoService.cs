@@ -174,15 +174,15 @@ namespace PelneNo.Services
                 var serializer = new XmlSerializer(typeof(TaiwanSymbolsXml));
                 using(var reader = new StringReader(taiwanSymbolsXmlString))
                 {
-                    var symbolRootXml = serializer.Deserialize(reader) as TaiwanSymbolsXml;
-                    if(symbolRootXml == null)
+                    var taiwanSymbolsXml = serializer.Deserialize(reader) as TaiwanSymbolsXml;
+                    if(taiwanSymbolsXml == null)
                     {
                         throw new InvalidDataException($"ProductBaseSv1802T1.xml內容異常，內容:{taiwanSymbolsXmlString}");
                     }
 
                     // Only symbols exactly 5 characters long take part in building the contract
                     // entries.
-                    IEnumerable<IGrouping<string, TaiwanSymbolInfo>> taiwanSymbolGroup = symbolRootXml.SymbolInfos
+                    IEnumerable<IGrouping<string, TaiwanSymbolInfo>> taiwanSymbolGroup = taiwanSymbolsXml.SymbolInfos
                         .Where(s => s.Symbol.Length == 5)
                         .GroupBy(s => s.SymbolRoot);
 

@@ -103,7 +103,7 @@ public sealed class TradingConditionService
             return DomainErrors.NotFoundTradingCondition().ToResult<GetTradingConditionDto>();
 
         // Deactivating twice is an error; the first DeactivateDatetime is kept.
-        if (tradingCondition.Valid == false) return DomainErrors.TradingConditionAlreadyDeactived().ToResult<GetTradingConditionDto>();
+        if (tradingCondition.Valid == false) return DomainErrors.TradingConditionAlreadyDeactivated().ToResult<GetTradingConditionDto>();
         tradingCondition.Valid = false;
         tradingCondition.DeactivateDatetime = DateTimeWrapper.Now;
         _unitOfWork.TradingConditionRepository.Update(tradingCondition);

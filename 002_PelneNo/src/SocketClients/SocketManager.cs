@@ -299,8 +299,8 @@ namespace PelneNo.SocketClients
 
             if (_netIdToTaskId.TryGetValue(response.NetId, out var taskId) && !string.IsNullOrWhiteSpace(taskId))
             {
-                // The task id format is "<tradingConditionId>@<responseId>", with any '#' removed;
-                // for example "12@345" gives condition 12 and response 345. int.Parse and
+                // The task id format is "<strategyId>@<tradingConditionId>", with any '#' removed;
+                // for example "12@345" gives strategy 12 and condition 345. int.Parse and
                 // long.Parse throw when a part is not a number.
                 taskId = taskId.Replace("#", "");
                 var splitResult = taskId.Split('@');
@@ -309,10 +309,10 @@ namespace PelneNo.SocketClients
                     return;
                 }
 
-                int tradingConditionId = int.Parse(splitResult[0]);
-                long responseId = long.Parse(splitResult[1]);
+                int strategyId = int.Parse(splitResult[0]);
+                long tradingConditionId = long.Parse(splitResult[1]);
 
-                var orderLog = response.ToOrderLog(tradingConditionId, responseId);
+                var orderLog = response.ToOrderLog(strategyId, tradingConditionId);
                 if (orderLog is null)
                 {
                     return;
@@ -332,14 +332,12 @@ namespace PelneNo.SocketClients
 
                 //儲存 SymbolChineseName
                 var parts = orderLog.Symbol.Split("-");
-                var symbolCode = _contractInfoService.GetSymbolRootDisplayName(parts[0]);
+                var symbolRootDisplayName = _contractInfoService.GetSymbolRootDisplayName(parts[0]);
                 var contractMonth = orderLog.ContractMonth;
                 // The last two characters of ContractMonth are appended to the root display name,
                 // for example "202406" gives the name plus "06". A month shorter than 2 characters
                 // throws.
-                int len = contractMonth.Length;
-                int index = len - 2;
-                orderLog.SymbolChineseName = symbolCode + contractMonth[index..];
+                orderLog.SymbolChineseName = symbolRootDisplayName + contractMonth[^2..];
 
                 try
                 {

@@ -321,12 +321,12 @@ namespace PelneNo.Services.Notify
             {
                 var jsonBody = JsonSerializer.Serialize(fields);
 
-                var sm = new StringContent(jsonBody, Encoding.UTF8, "application/json");
+                var body = new StringContent(jsonBody, Encoding.UTF8, "application/json");
 
                 // The relative path depends on the base address configured for the named
                 // "NotifyApi" client.
-                var post = await httpClient.PostAsync("backend/PushServerPrivateSend", sm);
-                if (post.IsSuccessStatusCode) return true;
+                var response = await httpClient.PostAsync("backend/PushServerPrivateSend", body);
+                if (response.IsSuccessStatusCode) return true;
             }
             catch { }
 
@@ -348,7 +348,7 @@ namespace PelneNo.Services.Notify
             // "D2" pads to two digits, e.g. a 9-character key gives "09"; lengths over 99 give
             // three digits.
             var apiKeyLength = apiKey.Length.ToString("D2");
-            var interleaved = InterLeaveStrings(apiKey, sequence);
+            var interleaved = InterleaveStrings(apiKey, sequence);
             var sequenceLength = sequence.Length.ToString("D2");
             // Layout is key length, interleaved key and sequence, then sequence length; the whole
             // string is Base64 encoded.
@@ -361,7 +361,7 @@ namespace PelneNo.Services.Notify
         /// Alternates characters and appends the rest of the longer string, e.g. "abc" and "12"
         /// give "a1b2c".
         /// </summary>
-        private static string InterLeaveStrings(string str1, string str2)
+        private static string InterleaveStrings(string str1, string str2)
         {
             var sb = new StringBuilder();
 

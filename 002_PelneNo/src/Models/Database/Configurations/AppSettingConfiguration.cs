@@ -7,7 +7,7 @@ namespace PelneNo.Models.Database.Configurations
     /// <summary>
     /// Key/value settings table; the key is the primary key, so each setting name appears once.
     /// </summary>
-    internal sealed class AppsettingConfiguration : IEntityTypeConfiguration<AppSetting>
+    internal sealed class AppSettingConfiguration : IEntityTypeConfiguration<AppSetting>
     {
 
         public void Configure(EntityTypeBuilder<AppSetting> builder)

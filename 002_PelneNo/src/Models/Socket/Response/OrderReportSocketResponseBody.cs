@@ -78,7 +78,7 @@ public class OrderReportSocketResponseBody : BaseSocketResponseBody
         // to the failure text.
         var status = (ErrorCode == "0" || string.IsNullOrWhiteSpace(ErrorCode)) ? "委託成功" : ("委託失敗: " + ErrorMessage);
 
-        var response = new OrderLog
+        var orderLog = new OrderLog
         {
             TradingConditionId = conditionId,
             StrategyId = strategyId,
@@ -102,7 +102,7 @@ public class OrderReportSocketResponseBody : BaseSocketResponseBody
             ErrorMessage = ErrorMessage
         };
 
-        return response;
+        return orderLog;
     }
 
     /// <summary>
