@@ -3,7 +3,7 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 dotnet build PelneNo.slnx
-cd 002_PelneNo/src
+cd PelneNo/src
 dotnet run --no-build --project ../../stubs/Servers -- --ECommerceDb "$PWD/eCommerce.db" &
 servers=$!
 trap 'kill $servers 2>/dev/null' EXIT
